@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using static PriroNex;
+using PriroNex;
 
 public class BossRewardPanel : BaseView
 {

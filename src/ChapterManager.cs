@@ -1,4 +1,3 @@
-using GameUI;
 using PriroNex;
 using System.Collections.Generic;
 using UnityEngine;
