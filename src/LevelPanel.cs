@@ -82,7 +82,7 @@ public class LevelPanel : MonoBehaviour
             ListGO.Add(levelGrid);
         }
 
-        ListGO[ChapterManager.Instance.GetCurKindom(mSectionData.Id - 1) % 4].Show();
+        ListGO[ChapterManager.Instance.GetCurKindom(mSectionData.Id) % 4].Show();
     }
 
     private void ClearGO()

@@ -98,14 +98,13 @@ public class PlayerData
     }
 
     /// <summary>
-    /// Adding to an uncached prop starts from count, not from the saved value; reading GetPropCount
-    /// first keeps the saved total.
+    /// Adds to the saved total, which an uncached prop reads first through GetPropCount.
     /// </summary>
     public void AddProp(int propid, int count)
     {
         if (!PropsDic.ContainsKey(propid))
         {
-            PropsDic.Add(propid, count);
+            PropsDic[propid] = GetPropCount(propid) + count;
         }
         else
         {
@@ -117,13 +116,13 @@ public class PlayerData
     }
 
     /// <summary>
-    /// Same rule as AddProp: an uncached outfit starts from count rather than its saved count.
+    /// Same rule as AddProp: an uncached outfit adds to its saved count.
     /// </summary>
     public void AddDressUp(int dressupid, int count = 1)
     {
         if (!DressUpsDic.ContainsKey(dressupid))
         {
-            DressUpsDic.Add(dressupid, count);
+            DressUpsDic[dressupid] = GetDressUpCount(dressupid) + count;
         }
         else
         {

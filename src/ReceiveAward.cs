@@ -207,42 +207,31 @@ public class ReceiveAward : MonoBehaviour
                 break;
             case 2:
                 Debug.Log("2");
-                // Day 1 only records the claim, while days 2 to 7 add the day's gold here and
-                // again below.
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 2);
                 break;
             case 3:
                 Debug.Log("3");
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 3);
                 break;
             case 4:
                 Debug.Log("4");
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 4);
                 break;
             case 5:
                 Debug.Log("5");
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 5);
                 break;
             case 6:
                 Debug.Log("6");
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 6);
                 break;
             case 7:
                 Debug.Log("7");
-                PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
                 PlayerPrefs.SetInt("DayBtn01", 7);
                 break;
         }
-        // Runs for every day, so day 1 gets the gold once and days 2 to 7 twice; SignIn must hold
-        // the key Day or this throws.
+        // Every day's gold is given once, here; SignIn must hold the key Day or this throws.
         PlayerData.Instance.AddMoney(SignIn[Day].AwardGold);
-        // PropsId is never assigned here, so it is 0 and Props must contain key 0.
-        Debug.Log(Props[PropsId].PropsIconResourceID);
 
     }
 

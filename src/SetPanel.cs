@@ -64,10 +64,12 @@ public class SetPanel : BaseView
         InPut_Btn_QuXiao.onClick.AddListener(changeName_QuXiao);
 
         LeveText.text = string.Format("第{0}关",PlayerData.Instance.CurLevelID);
+        EventManager.AddListener(EventType.UpdateLevelText, UpdateLevelText);
     }
 
     private void OnDestroy()
     {
+        EventManager.RemoveListener(EventType.UpdateLevelText, UpdateLevelText);
     }
 
     /// <summary>

@@ -25,7 +25,21 @@ public class TestUIOpen : BaseView
     public GameObject workbox;
     private void Awake()
     {
-
+        BTN_DJ[0].onClick.AddListener(OnclickDJ001);
+        BTN_DJ[1].onClick.AddListener(OnclickDJ002);
+        BTN_DJ[2].onClick.AddListener(OnclickDJ003);
+        BTN_DJ[3].onClick.AddListener(OnclickDJ004);
+        BTN_DJ[4].onClick.AddListener(OnclickDJ005);
+        BTN_DJ[5].onClick.AddListener(OnclickDJ006);
+        BTN_DJ[6].onClick.AddListener(OnclickDJ007);
+        BTN_DJ[7].onClick.AddListener(OnclickDJ008);
+        BTN[0].onClick.AddListener(Onclick);
+        BTN[1].onClick.AddListener(Onclick1);
+        BTN[2].onClick.AddListener(Onclick2);
+        BTN[3].onClick.AddListener(Onclick3);
+        BTN[4].onClick.AddListener(Onclick4);
+        jintou.onClick.AddListener(OnclickJianTou);
+        jintou2.onClick.AddListener(OnclickJianTou2);
     }
     private void OnclickDJ001()
     {

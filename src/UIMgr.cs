@@ -52,6 +52,7 @@ public class UIMgr : MonoBehaviour
         ToastImage.gameObject.SetActive(false);
         BuyProductGO.SetActive(false);
         TextToast.text = "";
+        EventManager.AddListener(EventType.ShowTextContent, ShowToast);
     }
 
     public void Init()
@@ -62,6 +63,7 @@ public class UIMgr : MonoBehaviour
 
     private void OnDestroy()
     {
+        EventManager.RemoveListener(EventType.ShowTextContent, ShowToast);
     }
 
     void OpenNoticePanel(object obj)
