@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources, ScriptableObject and JsonUtility (Unity engine). Assets are read
 // from Resources/<path>.json beside the program: a ScriptableObject table through JsonUtility, a
-// GameObject through the view format (see README). Missing art is a blank placeholder named after its path.
+// GameObject through the view format (see README), whose "values" set a node's serialized values. Missing art is a blank placeholder named after its path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -83,6 +83,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         static readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
+        static readonly JsonSerializerOptions ValueOptions = new JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         internal static GameObject Build(JsonNode json)
         {
@@ -118,6 +119,9 @@ namespace UnityEngine
             go.transform.SetParent(parent, false);
             foreach (var child in json["children"]?.AsArray() ?? new JsonArray()) Node(child, go.transform, binds);
             foreach (var pair in json["bind"]?.AsObject() ?? new JsonObject()) binds.Add((go, pair.Key, pair.Value));
+            foreach (var pair in json["values"]?.AsObject() ?? new JsonObject())
+                foreach (var c in go.components)
+                    if (Field(c.GetType(), pair.Key) is FieldInfo f) f.SetValue(c, pair.Value.Deserialize(f.FieldType, ValueOptions));
             return go;
         }
 
