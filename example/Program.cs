@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -50,7 +51,7 @@ public static class Program
         var go = Find(name);
         var toggle = go.GetComponent<Toggle>();
         if (toggle != null) toggle.isOn = !toggle.isOn;
-        else go.GetComponent<Button>().OnPointerClick(null);
+        else go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
     /// <summary>An active object by name or by the end of its path.</summary>
