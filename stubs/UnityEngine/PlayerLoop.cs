@@ -62,6 +62,7 @@ namespace UnityEngine
         {
             foreach (var go in GameObject.Live.Where(g => g.transform.parent == null).ToList()) go.DestroyTree();
             due.Clear();
+            Playback.Clear();
             Lifecycle.Behaviours.Clear();
             Time.time = 0;
         }
