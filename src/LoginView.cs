@@ -92,9 +92,11 @@ public class LoginView : BaseView
         ConfigToggle.onValueChanged.AddListener(OnValueChangeToggle);
         StartBtn.onClick.AddListener(OnClickStartBtn);
         LogoutBtn.onClick.AddListener(OnClickLogoutBtn);
+        AgreementBtn.onClick.AddListener(OnClickAgreementBtn);
 
         CloseBtn.onClick.AddListener(CloseFirstLogInAgreement);
         QueRenBtn.onClick.AddListener(CloseFirstLogInAgreement);
+        Toggle_Agreement.onValueChanged.AddListener(isOn => Toggle_agreement());
 
         YSYYBtn.onClick.AddListener(Privacy);
         YinSi_Btn.onClick.AddListener(Privacy);
@@ -141,8 +143,8 @@ public class LoginView : BaseView
         PlayerPrefs.SetInt("Toggle_agreement", 1);
     }
     /// <summary>
-    /// Not wired in Awake. When it is invoked, it copies the dialog's checkbox onto ConfigToggle
-    /// and enables the confirm button only while that checkbox is on.
+    /// Wired in Awake to the dialog's checkbox: it copies the checkbox onto ConfigToggle and
+    /// enables the confirm button only while that checkbox is on.
     /// </summary>
     public void Toggle_agreement()
     {
