@@ -67,6 +67,7 @@ namespace UnityEngine.PlayerIdentity
         static PlayerIdentityManager current;
         public static IPlayerIdentityCore Current => Service;
         internal static PlayerIdentityManager Service => current ??= new PlayerIdentityManager();
+        internal static void Forget() => current = null;
 
         internal event Action LoggedIn, AnonymousLoggedIn, LoggedOut, Failed;
         /// <summary>The signed-in user, null while signed out.</summary>

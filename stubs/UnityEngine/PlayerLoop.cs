@@ -57,12 +57,14 @@ namespace UnityEngine
         internal static void Cancel(object owner, string key) => due.RemoveAll(d => d.owner == owner && (key == null || d.key == key));
         internal static bool IsScheduled(object owner, string key) => due.Any(d => d.owner == owner && d.key == key);
 
-        /// <summary>Destroys every object in the scene and clears what is due, for a fresh start.</summary>
+        /// <summary>A fresh start, as a new launch: destroys every object in the scene, clears what is due
+        /// and forgets the signed-in player.</summary>
         public static void Reset()
         {
             foreach (var go in GameObject.Live.Where(g => g.transform.parent == null).ToList()) go.DestroyTree();
             due.Clear();
             Playback.Clear();
+            PlayerIdentity.PlayerIdentityManager.Forget();
             Lifecycle.Behaviours.Clear();
             Time.time = 0;
         }

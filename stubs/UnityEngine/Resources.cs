@@ -33,6 +33,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)
         {
+            if (string.IsNullOrEmpty(json)) return null;
             var o = JsonSerializer.Deserialize(json, type, Options);
             (o as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return o;
