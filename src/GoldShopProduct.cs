@@ -45,7 +45,7 @@ public class GoldShopProduct : MonoBehaviour
 
     private void ConsumeOwnedPurchase(object obj)
     {
-        if (obj is string result && result == GiftBag[GID].HuaWeiID)
+        if (obj is string result && GiftBag != null && result == GiftBag[GID].HuaWeiID)
         {
             BuySuccess();
         }

@@ -45,14 +45,14 @@ public class IapManager : MonoBehaviour
         Debug.Log($"CreatePurchaseIntentReq productId:{productId};type:{type}");
         var onSuccessListener = new OnSuccessListener<PurchaseIntentResult>(CreatePurchaseIntentReqSuccess);
         var onFailureListener = new OnFailureListener();
-        activity.Call("createPurchaseIntentReq", productId, type, onSuccessListener, onFailureListener, new OnSuccessListener<PurchaseResultInfo>(CreatePurchaseIntentReqBackApp));
+        GetActivity().Call("createPurchaseIntentReq", productId, type, onSuccessListener, onFailureListener, new OnSuccessListener<PurchaseResultInfo>(CreatePurchaseIntentReqBackApp));
     }
 
     public static void ConsumeOwnedPurchase(string inAppPurchaseData)
     {
         var onSuccessListener = new OnSuccessListener<ConsumeOwnedPurchaseResult>(ConsumeOwnedPurchaseSuccess);
         var onFailureListener = new OnFailureListener();
-        activity.Call("ConsumeOwnedPurchase", inAppPurchaseData, onSuccessListener, onFailureListener);
+        GetActivity().Call("ConsumeOwnedPurchase", inAppPurchaseData, onSuccessListener, onFailureListener);
     }
 
     public static AndroidJavaObject GetActivity()
