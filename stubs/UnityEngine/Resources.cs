@@ -38,7 +38,7 @@ namespace UnityEngine
             (o as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return o;
         }
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), Options);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), Options);
     }
 
     public static class Resources
@@ -132,14 +132,24 @@ namespace UnityEngine
             {
                 if (!Types.TryGetValue(name, out var type))
                 {
-                    type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                        .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
-                        ?? throw new ArgumentException("view: no component class " + name);
+                    type = Search(name);
+                    if (type == null)
+                    {
+                        // The scripts' assembly may not be loaded yet: load the program's own assemblies.
+                        var loaded = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name).ToHashSet();
+                        foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                            if (!loaded.Contains(Path.GetFileNameWithoutExtension(dll))) try { Assembly.LoadFrom(dll); } catch (BadImageFormatException) { }
+                        type = Search(name) ?? throw new ArgumentException("view: no component class " + name);
+                    }
                     Types[name] = type;
                 }
                 return type;
             }
         }
+
+        static Type Search(string name) => AppDomain.CurrentDomain.GetAssemblies()
+            .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
+            .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
         static FieldInfo Field(Type type, string name)
         {
