@@ -1,0 +1,55 @@
+// The harness: every test starts the game as example/ does, on a fresh data folder.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        PlayerLoop.Reset();
+        Application.persistentDataPath = DataPath;
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>A launch: the first scene's startup objects, then half a second of frames.</summary>
+    protected static void Launch()
+    {
+        PlayerLoop.Reset();
+        Program.StartGame();
+        PlayerLoop.Wait(0.5f);
+    }
+
+    /// <summary>Launches, accepts the agreement, signs in as a visitor and presses Start.</summary>
+    protected static void EnterMainMenu()
+    {
+        Launch();
+        PlayerPrefs.SetInt("Toggle_agreement", 1);
+        Launch();
+        Click("VisitLoginBtn");
+        Click("StartBtn");
+        PlayerLoop.Wait(3);
+    }
+
+    /// <summary>Clicks as the start does, then steps half a second of frames.</summary>
+    protected static void Click(string name)
+    {
+        Program.Click(name);
+        PlayerLoop.Wait(0.5f);
+    }
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+    protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
+    protected static T Screen<T>(UIType type) where T : BaseView => (T)UIMgr.Instance.UIDic[type];
+}
