@@ -41,6 +41,7 @@ public class CheckLastLogIn : MonoBehaviour
         PlayerPrefs.SetInt("LogInNum", Num + 1);
         Debug.Log("具有天数" + PlayerPrefs.GetInt("LogInNum"));
         PlayerPrefs.SetInt("DayBtn01", 0);
+        PlayerPrefs.SetInt("EveryDay", 1);
     }
 
     /// <summary>

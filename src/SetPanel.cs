@@ -41,10 +41,6 @@ public class SetPanel : BaseView
 
     void Start()
     {
-
-        YinYueIsOn = false;
-        YinXiaoIsOn = false;
-
         Btn_Close.onClick.AddListener(() => {
             CloseUI();
 

@@ -194,7 +194,6 @@ public class SevenDaysToSignIn : BaseView
         {
             Debug.Log("ShowUI::每天");
             EveryDays.SetActive(true);
-            PlayerPrefs.SetInt("EveryDay", 1);
         }
         else
         {
@@ -212,8 +211,8 @@ public class SevenDaysToSignIn : BaseView
         switch (PlayerPrefs.GetInt("DayBtn01"))
         {
             case 0:
-                // Zhe needs at least LogInNum entries, or the index goes out of range.
-                for (int i = 0; i < PlayerPrefs.GetInt("LogInNum") - 1; i++)
+                // After day 7 the covers run out; the seven-day list is hidden then anyway.
+                for (int i = 0; i < PlayerPrefs.GetInt("LogInNum") - 1 && i < Zhe.Length; i++)
                 {
                     Zhe[i].gameObject.SetActive(true);
                 }
@@ -279,6 +278,7 @@ public class SevenDaysToSignIn : BaseView
                 Debug.Log("签到第7天");
                 //自已增加一个装扮
                 PlayerData.Instance.AddDressUp(SignIn[day].DressID,1);
+                Zhe[day - 1].gameObject.SetActive(true);
                 break;
             case 8:
                 Debug.Log("8");
