@@ -11,13 +11,6 @@ using Xunit;
 
 public class BillingTests : GameTest
 {
-    public BillingTests()
-    {
-        // A new process: the plain singletons start over instead of keeping other tests' cached counts and level.
-        foreach (var type in new[] { typeof(PlayerData), typeof(ChapterManager) })
-            type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     static void Press(GameObject go)
     {
         go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));

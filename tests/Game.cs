@@ -1,6 +1,7 @@
 // The harness: every test starts the game as example/ does, on a fresh data folder.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,9 +24,12 @@ public abstract class GameTest : IDisposable
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
 
-    /// <summary>A launch: the first scene's startup objects, then half a second of frames.</summary>
+    /// <summary>A launch, as a new process: the game's plain singletons start empty, then the first
+    /// scene's startup objects and half a second of frames.</summary>
     protected static void Launch()
     {
+        foreach (var type in new[] { typeof(PlayerData), typeof(ChapterManager) })
+            type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         PlayerLoop.Reset();
         Program.StartGame();
         PlayerLoop.Wait(0.5f);

@@ -9,19 +9,9 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    public MenuTests() => NewProcess();
-
-    /// <summary>A new process: the game's plain singletons start empty, as they do on a phone.</summary>
-    static void NewProcess()
-    {
-        foreach (var t in new[] { typeof(PlayerData), typeof(ChapterManager) })
-            t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     /// <summary>A later launch: the saved login comes back, then Start opens the main menu.</summary>
     static void Relaunch()
     {
-        NewProcess();
         Launch();
         PlayerLoop.Wait(1);
         Click("StartBtn");
