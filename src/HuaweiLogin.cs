@@ -135,6 +135,7 @@ public class HuaweiLogin
                 if (temp.error == null)
                 {
                     Debug.LogError("登陆成功");
+                    BHuaweiLogin = true;
                 }
                 else
                 {
