@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
     {
         foreach (var type in new[] { typeof(PlayerData), typeof(ChapterManager) })
             type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(HuaweiLogin).GetField("BHuaweiLogin", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         PlayerLoop.Reset();
         Program.StartGame();
         PlayerLoop.Wait(0.5f);

@@ -59,10 +59,6 @@ public class LoginTests : GameTest
     static void SetField(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
-    /// <summary>A new process forgets the Huawei session flag that a launch in the same process keeps.</summary>
-    static void ForgetHuaweiSession() =>
-        typeof(HuaweiLogin).GetField("BHuaweiLogin", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-
     [Fact]
     public void DownloadSplashShowsProgressThenLoadsLoginSceneAfterTheImage()
     {
@@ -130,7 +126,6 @@ public class LoginTests : GameTest
             Assert.True(LoggedIn && HuaweiLogin.IsAutoHuaweiSinIn());
             Assert.True(Shown("StartBtn"));
 
-            ForgetHuaweiSession();
             Launch();
             Assert.False(Shown("StartBtn"));
             PlayerLoop.Wait(1);                               // the silent sign-in, a second after the screen opens
@@ -140,7 +135,6 @@ public class LoginTests : GameTest
             Assert.False(LoggedIn || HuaweiLogin.IsAutoHuaweiSinIn());
             Assert.True(Shown("HuaweiLoginBtn") && Shown("VisitLoginBtn"));
 
-            ForgetHuaweiSession();
             Launch();
             PlayerLoop.Wait(1);
             Assert.False(LoggedIn);
@@ -154,7 +148,6 @@ public class LoginTests : GameTest
         finally
         {
             Environment.SetEnvironmentVariable("HUAWEI_ACCOUNT", saved);
-            ForgetHuaweiSession();
         }
     }
 
@@ -238,7 +231,6 @@ public class LoginTests : GameTest
         finally
         {
             Environment.SetEnvironmentVariable("HUAWEI_ACCOUNT", saved);
-            ForgetHuaweiSession();
         }
     }
 
