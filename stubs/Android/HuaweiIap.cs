@@ -1,7 +1,8 @@
 // Stand-in for Huawei In-App Purchases (HMS IAP) behind the game's activity: the store, its result
 // entities (com.huawei.hms.iap.entity) and the Status whose resolution is the payment screen.
 // The store answers unpaid: every payment is cancelled by the user, nothing is owned, nothing recorded.
-// StandInStore.Paid switches it to paid. ONLY TESTS MAY SET IT: nothing in src, stubs or example does.
+// StandInStore.Paid switches it to paid. Only the tests may set it: it is internal, and visible to the
+// test assembly alone.
 // The catalog is empty unless a test or a run fills it.
 using System;
 using System.Collections.Generic;
@@ -12,6 +13,8 @@ using System.Text.Json;
 using com.huawei.hms.iap.entity;
 using com.huawei.hms.support.api.client;
 using java.util;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
 
 namespace com.huawei.hms.iap
 {
@@ -24,7 +27,7 @@ namespace com.huawei.hms.iap
 
         static bool paid;
         /// <summary>Only tests may set this. On, a payment succeeds; each switch starts with nothing owned or recorded.</summary>
-        public static bool Paid { get => paid; set { paid = value; owned.Clear(); records.Clear(); } }
+        internal static bool Paid { get => paid; set { paid = value; owned.Clear(); records.Clear(); } }
 
         class Purchase { public int type; public string productId, data, signature; }
         static readonly List<Purchase> owned = new List<Purchase>(), records = new List<Purchase>();
