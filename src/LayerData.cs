@@ -90,7 +90,7 @@ public class LayerData
         return true;
     }
     /// <summary>
-    /// Fails when no active wrong window is left. Otherwise it hides one random wrong window that
+    /// Fails when no wrong window is still shown. Otherwise it hides one random wrong window that
     /// is still shown.
     /// </summary>
     public bool DeleteWrongAnswerWindow()
@@ -99,7 +99,7 @@ public class LayerData
         bool noWindows = false;
         for(int i=0;i<windows.Count;i++)
         {
-            if (windows[i].gameObject.activeInHierarchy && windows[i].gameObject != answerWindow)
+            if (windows[i].BShow && windows[i].gameObject != answerWindow)
             {
                 noWindows = true;
                 break;
