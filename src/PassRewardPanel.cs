@@ -144,6 +144,7 @@ public class PassRewardPanel : BaseView
         else
         {
             Gold_NumText.text = Leveldata[Level].AwardGold.ToString();
+            PlayerData.Instance.AddMoney(Leveldata[Level].AwardGold);
             star[0].SetActive(true);
             star[1].SetActive(true);
             star[2].SetActive(true);
