@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.huawei.hms.iap;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,26 +10,11 @@ using Xunit;
 
 public class BillingTests : GameTest
 {
-    static void Press(GameObject go)
-    {
-        go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
-        PlayerLoop.Wait(0.5f);
-    }
-
     static void Key(KeyCode key)
     {
         Input.KeysDown.Add(key);
         PlayerLoop.Step();
         Input.KeysDown.Clear();
-    }
-
-    static string Logged(Action act)
-    {
-        var console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     static GameObject[] Children(Transform t) => t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.gameObject).ToArray();

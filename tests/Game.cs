@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -54,7 +55,31 @@ public abstract class GameTest : IDisposable
         PlayerLoop.Wait(0.5f);
     }
 
+    /// <summary>Clicks a button as a player would, then steps half a second of frames.</summary>
+    protected static void Press(GameObject button)
+    {
+        button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        PlayerLoop.Wait(0.5f);
+    }
+
+    /// <summary>Runs the action with the console captured and returns what was logged.</summary>
+    protected static string Logged(Action action)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
+    /// <summary>Sets or reads a script's field as the inspector or the script itself would.</summary>
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    protected static T Get<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+
     protected static GameObject Find(string name) => GameObject.Find(name);
+    protected static bool Shown(string name) => Find(name) != null;
     protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
     protected static T Screen<T>(UIType type) where T : BaseView => (T)UIMgr.Instance.UIDic[type];
 }

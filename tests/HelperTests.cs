@@ -1,93 +1,10 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.VFX;
 using Xunit;
 
 public class HelperTests : GameTest
 {
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-
-    static T Get<T>(object o, string field) =>
-        (T)o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
-    /// <summary>The least of the unwritten Game scene: the tower builder, its templates, the character and the rain.</summary>
-    static GenrateWindowManager BuildGameScene()
-    {
-        var root = new GameObject("GenrateWindowManager");
-        root.SetActive(false);
-        GameObject Child(string name, Transform parent) { var g = new GameObject(name); g.transform.SetParent(parent); return g; }
-        var window = Child("Window", root.transform);
-        Child("Collider", window.transform).AddComponent<Collider2D>();
-        Child("Collider", window.transform).AddComponent<Collider2D>();
-        var platform = Child("Platform", root.transform);
-        platform.AddComponent<Platform>();
-        Child("Des", Child("yuyindi", platform.transform).transform).AddComponent<TextMesh>();
-        var sprite = Child("Sprite", root.transform);
-        sprite.AddComponent<SpriteRenderer>();
-        var rain = Child("Rain", root.transform).AddComponent<RainEffect>();
-        Set(rain, "rainEffect", rain.gameObject.AddComponent<VisualEffect>());
-        var player = Child("Player", null).AddComponent<CharacterController2D>();
-        var manager = root.AddComponent<GenrateWindowManager>();
-        Set(manager, "WindowsPrefabs", new List<GameObject> { window, window, window, window });
-        Set(manager, "NormalWindows", new List<GameObject> { window });
-        Set(manager, "PlateformPrefab", platform);
-        Set(manager, "SpritePrefab", sprite);
-        Set(manager, "RainEffect", rain);
-        Set(manager, "mCharacterConteController2D", player);
-        root.SetActive(true);
-        return manager;
-    }
-
-    [Fact]
-    public void PauseSwitchesSoundRestartsTheLevelAndLeavesToTheMainMenu()
-    {
-        EnterMainMenu();
-        UnityEngine.Random.Source = new System.Random(1);
-        var manager = BuildGameScene();
-        Click("BtnStart");
-        PlayerLoop.Wait(2);
-        Assert.Equal(UIType.GameViewUI, UIMgr.Instance.CurOneUI.mUiType);
-        var tower = Get<List<GameObject>>(manager, "ListQuestion");
-        Assert.NotEmpty(tower);
-
-        Click("BtnSetup");
-        var pause = Screen<PausePanel>(UIType.PausePanel);
-        Assert.True(pause.isActiveAndEnabled);
-        Assert.False(pause.YinYueIsOn);
-        Click("YinYue_Btn");
-        Assert.Equal(1, PlayerPrefs.GetInt("AudioYinYue"));
-        Assert.Equal(0, AudioManager.Instance.AudioSources[0].volume);
-        Assert.Equal(pause.Guan_Y, pause.YinYue.sprite);
-        Click("YinXiao_Btn");
-        Assert.Equal(1, PlayerPrefs.GetInt("AudioYinXiao"));
-        Assert.Equal(0, AudioManager.Instance.AudioSources[1].volume);
-        Click("YinXiao_Btn");
-        Assert.Equal(0, PlayerPrefs.GetInt("AudioYinXiao"));
-        Assert.Equal(1, AudioManager.Instance.AudioSources[1].volume);
-
-        var first = tower[0];
-        var player = CharacterController2D.Instance.transform;
-        var start = player.position;
-        player.position += Vector3.up * 9;
-        manager.SubtractStart();
-        Click("ResetBtn");
-        Assert.False(pause.gameObject.activeSelf);
-        Assert.True(first == null);
-        Assert.NotEmpty(tower);
-        Assert.Equal(3, manager.CurStart);
-        Assert.Equal(start, player.position);
-
-        Click("BtnSetup");
-        Assert.True(pause.YinYueIsOn);
-        Click("ExitBtn");
-        PlayerLoop.Wait(3);
-        Assert.False(pause.gameObject.activeSelf);
-        Assert.Equal(UIType.MainUI, UIMgr.Instance.CurOneUI.mUiType);
-    }
-
     [Fact]
     public void ToastLoadingMaskNoticeAndNamePanelsShowThroughTheGame()
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,10 +9,9 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    /// <summary>A launch is a new process: no player data kept in memory, no sideways gravity.</summary>
+    /// <summary>A new process: no sideways gravity, and a seeded draw of the tower.</summary>
     public LevelTests()
     {
-        typeof(PlayerData).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Physics2D.gravity = new Vector2(0, -9.81f);
         UnityEngine.Random.Source = new System.Random(1);
     }
@@ -76,10 +74,6 @@ public class LevelTests : GameTest
         return scene;
     }
 
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    static T Get<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
     static PlayerAnim Anim => Get<PlayerAnim>(CharacterController2D.Instance, "mPlayerAnim");
     static Animator Animator => Get<Animator>(Anim, "mAnimator");
@@ -429,5 +423,49 @@ public class LevelTests : GameTest
         Assert.Equal(end, path[^1]);
         Assert.Equal(51, BezierCurve.GetTangentPathBy2Point(start, end, 50, 0.5f).Count);
         Assert.Equal(new List<Vector3> { start, (start + end) / 2, end }, BezierCurve.GetBezierPath(new List<Vector3> { start, (start + end) / 2, end }, 2));
+    }
+
+    [Fact]
+    public void PauseSwitchesSoundRestartsTheLevelAndLeavesToTheMainMenu()
+    {
+        EnterLevel();
+        var manager = GenrateWindowManager.Instance;
+        Assert.Equal(UIType.GameViewUI, UIMgr.Instance.CurOneUI.mUiType);
+        var tower = Get<List<GameObject>>(manager, "ListQuestion");
+        Assert.NotEmpty(tower);
+
+        Click("BtnSetup");
+        var pause = Screen<PausePanel>(UIType.PausePanel);
+        Assert.True(pause.isActiveAndEnabled);
+        Assert.False(pause.YinYueIsOn);
+        Click("YinYue_Btn");
+        Assert.Equal(1, PlayerPrefs.GetInt("AudioYinYue"));
+        Assert.Equal(0, AudioManager.Instance.AudioSources[0].volume);
+        Assert.Equal(pause.Guan_Y, pause.YinYue.sprite);
+        Click("YinXiao_Btn");
+        Assert.Equal(1, PlayerPrefs.GetInt("AudioYinXiao"));
+        Assert.Equal(0, AudioManager.Instance.AudioSources[1].volume);
+        Click("YinXiao_Btn");
+        Assert.Equal(0, PlayerPrefs.GetInt("AudioYinXiao"));
+        Assert.Equal(1, AudioManager.Instance.AudioSources[1].volume);
+
+        var first = tower[0];
+        var player = CharacterController2D.Instance.transform;
+        var start = player.position;
+        player.position += Vector3.up * 9;
+        manager.SubtractStart();
+        Click("ResetBtn");
+        Assert.False(pause.gameObject.activeSelf);
+        Assert.True(first == null);
+        Assert.NotEmpty(tower);
+        Assert.Equal(3, manager.CurStart);
+        Assert.Equal(start, player.position);
+
+        Click("BtnSetup");
+        Assert.True(pause.YinYueIsOn);
+        Click("ExitBtn");
+        PlayerLoop.Wait(3);
+        Assert.False(pause.gameObject.activeSelf);
+        Assert.Equal(UIType.MainUI, UIMgr.Instance.CurOneUI.mUiType);
     }
 }

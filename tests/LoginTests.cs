@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -15,16 +14,6 @@ public class LoginTests : GameTest
 {
     const string AgreementToast = "请阅读并勾选同意下方的用户协议与隐私政策";
 
-    /// <summary>Runs the action with the console captured and returns what was logged.</summary>
-    static string Logged(Action action)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     /// <summary>A launch with the agreement accepted earlier (ConfigToggle starts on).</summary>
     static void LaunchAgreed()
     {
@@ -32,13 +21,6 @@ public class LoginTests : GameTest
         Launch();
     }
 
-    static void Press(Button button)
-    {
-        button.OnPointerClick(new PointerEventData(EventSystem.current));
-        PlayerLoop.Wait(0.5f);
-    }
-
-    static bool Shown(string name) => Find(name) != null;
     static bool LoggedIn => PlayerIdentityManager.Current.loginStatus == LoginStatus.LoggedIn;
     static LoginView View => Screen<LoginView>(UIType.LoginView);
     static GameObject Child(string path) => View.transform.Find(path).gameObject;
@@ -56,9 +38,6 @@ public class LoginTests : GameTest
         File.WriteAllText(RemoteFile, json.ToJsonString());
     }
 
-    static void SetField(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
     [Fact]
     public void DownloadSplashShowsProgressThenLoadsLoginSceneAfterTheImage()
     {
@@ -69,10 +48,10 @@ public class LoginTests : GameTest
         foreach (var c in new Component[] { slider, text, image }) c.transform.SetParent(go.transform, false);
         image.texture = new Texture();
         var splash = go.AddComponent<DownloadScene>();
-        SetField(splash, "mSlider", slider);
-        SetField(splash, "mText", text);
-        SetField(splash, "mRawImage", image);
-        SetField(splash, "Duration", 1f);
+        Set(splash, "mSlider", slider);
+        Set(splash, "mText", text);
+        Set(splash, "mRawImage", image);
+        Set(splash, "Duration", 1f);
 
         var texts = new List<string>();
         var log = Logged(() =>
@@ -213,18 +192,18 @@ public class LoginTests : GameTest
         Child("mSelecetLoginTypePanel").SetActive(true);
         var buttons = Child("mSelecetLoginTypePanel").GetComponentsInChildren<Button>().Where(b => b.name == "BtnList").ToArray();
 
-        Assert.Contains("loadArchiveDetails fail", Logged(() => Press(buttons[(int)LoginType.QQ])));
-        Press(buttons[(int)LoginType.fdsa]);                       // creates the archive
-        Assert.Contains("loadArchiveDetails success:我是测试！", Logged(() => Press(buttons[(int)LoginType.QQ])));
-        Press(buttons[(int)LoginType.Weibo]);
-        Press(buttons[(int)LoginType.fdsa]);                       // an archive is kept: not overwritten
-        Assert.Contains("Archive summary: 我是张三！！！！~", Logged(() => Press(buttons[(int)LoginType.fgkd])));
+        Assert.Contains("loadArchiveDetails fail", Logged(() => Press(buttons[(int)LoginType.QQ].gameObject)));
+        Press(buttons[(int)LoginType.fdsa].gameObject);                       // creates the archive
+        Assert.Contains("loadArchiveDetails success:我是测试！", Logged(() => Press(buttons[(int)LoginType.QQ].gameObject)));
+        Press(buttons[(int)LoginType.Weibo].gameObject);
+        Press(buttons[(int)LoginType.fdsa].gameObject);                       // an archive is kept: not overwritten
+        Assert.Contains("Archive summary: 我是张三！！！！~", Logged(() => Press(buttons[(int)LoginType.fgkd].gameObject)));
 
         var saved = Environment.GetEnvironmentVariable("HUAWEI_ACCOUNT");
         try
         {
             Environment.SetEnvironmentVariable("HUAWEI_ACCOUNT", "hw-archive");
-            Press(buttons[(int)LoginType.Weixin]);                 // the Huawei sign-in, closing the panel
+            Press(buttons[(int)LoginType.Weixin].gameObject);                 // the Huawei sign-in, closing the panel
             Assert.False(Shown("mSelecetLoginTypePanel"));
             Assert.True(LoggedIn && Shown("StartBtn"));
         }

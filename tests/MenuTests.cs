@@ -2,7 +2,6 @@
 // they rest on (UIMgr's levels, PlayerData's defaults and saved counts, the sign-in days).
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,7 +26,6 @@ public class MenuTests : GameTest
 
     /// <summary>The active children of an active object, in order.</summary>
     static Transform[] Rows(string name) => Find(name).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
-    static bool Shown(string name) => Find(name) != null;
     static string SpriteOf(string name) => Find(name).GetComponent<Image>().sprite?.name;
     static bool Enabled(string name) => Find(name).GetComponent<Button>().interactable;
 
