@@ -76,7 +76,7 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsLiteral || f.DeclaringType == typeof(Transform) && f.Name != "localScale" && f.Name != "localPosition" && f.Name != "localRotation") continue;
                     if (f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Behaviour)) continue;
-                    if (f.IsNotSerialized || typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && stub) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && stub) continue;
                     if (!stub && !Serialized(f)) continue;
                     f.SetValue(to, Value(f.GetValue(from), map, stub));
                 }
@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
+            !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
 
         static bool SerializableType(Type t)
         {

@@ -161,7 +161,7 @@ namespace UnityEngine
             return null;
         }
 
-        static bool Serialized(FieldInfo f) => !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        static bool Serialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static bool Empty(object v) => v == null || v is Object o && !o || v is ICollection c && c.Count == 0;
 
