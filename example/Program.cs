@@ -23,7 +23,6 @@ public static class Program
             try { Run(line.Trim()); }
             catch (Exception e) { Debug.LogException(e); }
             PlayerLoop.Step(FramesPerCommand);
-            Input.KeysDown.Clear();
         }
     }
 
@@ -38,7 +37,7 @@ public static class Program
         {
             case "click": Click(parts[1]); break;
             case "type": Find(parts[1]).GetComponent<InputField>().text = parts.Length > 2 ? parts[2] : ""; break;
-            case "key": Input.KeysDown.Add(Enum.Parse<KeyCode>(parts[1])); PlayerLoop.Step(); break;
+            case "key": Input.KeysDown.Add(Enum.Parse<KeyCode>(parts[1])); PlayerLoop.Step(); Input.KeysDown.Clear(); break;
             case "wait": PlayerLoop.Wait(float.Parse(parts[1])); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine("commands: click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, show, quit"); break;

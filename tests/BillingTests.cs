@@ -10,12 +10,7 @@ using Xunit;
 
 public class BillingTests : GameTest
 {
-    static void Key(KeyCode key)
-    {
-        Input.KeysDown.Add(key);
-        PlayerLoop.Step();
-        Input.KeysDown.Clear();
-    }
+    static void Key(KeyCode key) => Program.Run("key " + key);
 
     static GameObject[] Children(Transform t) => t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.gameObject).ToArray();
     static GameObject Chapter(int id) => Children(Screen<ChapterUI>(UIType.ChapterUI).transform.Find("Grid"))[id - 1];

@@ -233,9 +233,7 @@ public class MenuTests : GameTest
             return image;
         }).ToArray();
         PlayerLoop.Step();
-        Input.KeysDown.Add(KeyCode.S);
-        PlayerLoop.Step();
-        Input.KeysDown.Clear();
+        Program.Run("key S");
         Assert.Equal(new[] { false, false, true, false, false, false, false }, award.Btn_SevenDays.Select(b => b.interactable));
 
         award.Btn_SevenDays[0].OnPointerClick(null);
