@@ -94,6 +94,7 @@ public class HelperTests : GameTest
         Assert.Equal(Vector3.right, BezierCurve.BezierTangent(0.5f, a, new Vector3(0, 2, 0), new Vector3(4, 2, 0), c));
         Assert.Equal(4, new BezierCurve().BezierLength(a, new Vector3(1, 0, 0), new Vector3(3, 0, 0), c), 3);
         var curve = BezierCurve.GetBezierPathBy2Point(a, new Vector3(10, 4, 0), 4, 0.5f);
+        Assert.Equal(a, curve[0]);
         Assert.Equal(new Vector3(10, 4, 0), curve[4]);
         var tangents = BezierCurve.GetTangentPathBy2Point(a, new Vector3(10, 4, 0), 4, 0.5f);
         Assert.Equal(Vector3.up, tangents[0]);

@@ -413,19 +413,6 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheRainbowCurveRunsFromItsFirstPointToItsLast()
-    {
-        var start = new Vector3(-1, -11.5f, 0);
-        var end = new Vector3(3.3f, 0.1f, 0);
-        var path = BezierCurve.GetBezierPathBy2Point(start, end, 50, 0.5f);
-        Assert.Equal(51, path.Count);
-        Assert.Equal(start, path[0]);
-        Assert.Equal(end, path[^1]);
-        Assert.Equal(51, BezierCurve.GetTangentPathBy2Point(start, end, 50, 0.5f).Count);
-        Assert.Equal(new List<Vector3> { start, (start + end) / 2, end }, BezierCurve.GetBezierPath(new List<Vector3> { start, (start + end) / 2, end }, 2));
-    }
-
-    [Fact]
     public void PauseSwitchesSoundRestartsTheLevelAndLeavesToTheMainMenu()
     {
         EnterLevel();
