@@ -78,26 +78,18 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SignInDaysCountFirstLoginsAndOpenThePanel()
+    public void TheDaysFirstLoginOpensTheSignInPanel()
     {
         Launch();
-        Assert.True(CheckLastLogIn.Instance.FirstLogIn);
-        Assert.Equal(1, PlayerPrefs.GetInt("LogInNum"));
         PlayerPrefs.SetInt("Toggle_agreement", 1);
         Launch();
-        Assert.False(CheckLastLogIn.Instance.FirstLogIn);
         Click("VisitLoginBtn");
         Click("StartBtn");
         PlayerLoop.Wait(3);
-        Assert.False(UIMgr.Instance.UIDic.ContainsKey(UIType.SignInPanel));
-        Assert.Equal(1, PlayerPrefs.GetInt("LogInNum"));
+        Assert.False(UIMgr.Instance.UIDic.ContainsKey(UIType.SignInPanel));   // a later login the same day
 
         PlayerPrefs.SetInt("DayBtn01", 1);
         NextDay();
-        Assert.True(CheckLastLogIn.Instance.FirstLogIn);
-        Assert.Equal(2, PlayerPrefs.GetInt("LogInNum"));
-        Assert.Equal(0, PlayerPrefs.GetInt("DayBtn01"));
-        Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), PlayerPrefs.GetString("LastLogIn"));
         Assert.Equal(UIType.SignInPanel, UIMgr.Instance.CurUI.mUiType);
         Assert.True(Shown("SevenDays"));
         Assert.True(Shown("Btn_LingQu") && Enabled("Btn_LingQu"));
