@@ -80,12 +80,7 @@ public class MenuTests : GameTest
     [Fact]
     public void TheDaysFirstLoginOpensTheSignInPanel()
     {
-        Launch();
-        PlayerPrefs.SetInt("Toggle_agreement", 1);
-        Launch();
-        Click("VisitLoginBtn");
-        Click("StartBtn");
-        PlayerLoop.Wait(3);
+        EnterMainMenu();
         Assert.False(UIMgr.Instance.UIDic.ContainsKey(UIType.SignInPanel));   // a later login the same day
 
         PlayerPrefs.SetInt("DayBtn01", 1);
