@@ -147,7 +147,7 @@ public class MenuTests : GameTest
         var days = Rows("SevenDays/Imagetransform");
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, days.Select(t => t.name));
         Assert.Equal("第2天", days[1].GetChild(0).GetComponent<Text>().text);
-        Assert.Equal(new[] { "X50", "X1" }, days.Take(2).Select(t => t.GetChild(2).GetComponent<Text>().text));
+        Assert.Equal(new[] { "X50", "X1", "X1" }, new[] { days[0], days[1], days[6] }.Select(t => t.GetChild(2).GetComponent<Text>().text));
         Assert.Equal("DangTian", days[0].GetComponent<Image>().sprite.name);
 
         Click("Btn_LingQu");
