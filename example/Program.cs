@@ -1,6 +1,7 @@
 // The start: builds the startup objects of the game's first scene and sets them going, then reads
 // commands from standard input, one a line, stepping frames after each (see README).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -53,21 +54,41 @@ public static class Program
         else go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
-    /// <summary>An active object by name or by the end of its path.</summary>
-    public static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+    /// <summary>An active object by name or by the end of its path; NAME#N is the N-th of them in the order Show lists them.</summary>
+    public static GameObject Find(string name)
+    {
+        var hash = name.LastIndexOf('#');
+        if (hash < 0 || !int.TryParse(name[(hash + 1)..], out var n))
+            return GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+        var key = name[..hash];
+        return Listed().Select(l => l.t).Where(t => t.name == key || Path(t).EndsWith("/" + key)).Skip(n - 1).FirstOrDefault()?.gameObject
+            ?? throw new ArgumentException("no active object " + name);
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    /// <summary>The active objects with their depth, in the order Show lists them.</summary>
+    static IEnumerable<(Transform t, int depth)> Listed() =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(root => Listed(root, 0));
+
+    static IEnumerable<(Transform t, int depth)> Listed(Transform t, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy) yield break;
+        yield return (t, depth);
+        foreach (Transform child in t)
+            foreach (var listed in Listed(child, depth + 1)) yield return listed;
+    }
 
     /// <summary>The active UI: names, texts, sprites, disabled buttons and field values.</summary>
     public static string Show()
     {
         var text = new StringBuilder();
-        foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
-            Show(root, 0, text);
+        foreach (var (t, depth) in Listed()) Show(t, depth, text);
         return text.ToString();
     }
 
     static void Show(Transform t, int depth, StringBuilder text)
     {
-        if (!t.gameObject.activeInHierarchy) return;
         text.Append(' ', depth * 2).Append(t.name);
         if (t.GetComponent<Text>() is Text label && label.text != "") text.Append(" \"").Append(label.text).Append('"');
         if (t.GetComponent<Image>() is Image image && image.sprite != null) text.Append(" [").Append(image.sprite.name).Append(']');
@@ -76,6 +97,5 @@ public static class Program
         if (t.GetComponent<Toggle>() is Toggle toggle) text.Append(toggle.isOn ? " [x]" : " [ ]");
         if (t.GetComponent<Slider>() is Slider slider) text.Append(" = ").Append(slider.value);
         text.AppendLine();
-        foreach (Transform child in t) Show(child, depth + 1, text);
     }
 }

@@ -142,7 +142,7 @@ public class BillingTests : GameTest
         var levels = Children(grids[0].transform).Where(g => g.GetComponent<LevelItem>() != null).ToArray();
         Assert.Equal(new[] { true, false, false }, levels.Select(l => Shows(l, "CommonSprite")));
 
-        Press(levels[1]);
+        Click("Prefab(Clone)#2");      // as the start reaches the second of the same-named rows
         PlayerLoop.Wait(2);
         Assert.Equal(UIType.ChapterUI, UIMgr.Instance.CurOneUI.mUiType);
         Press(levels[0]);

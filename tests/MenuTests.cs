@@ -292,7 +292,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, outfits.Length);
         bool[] Worn() => outfits.Select(o => o.Find("DressUpText").gameObject.activeSelf).ToArray();
         Assert.Equal(new[] { false, false }, Worn());
-        outfits[1].GetComponent<Button>().OnPointerClick(null);
+        Click("DressUpPrefab(Clone)#2");
         Assert.Equal(3, PlayerData.Instance.CurDressUpID);
         Assert.Equal(new[] { false, true }, Worn());
         outfits[0].GetComponent<Button>().OnPointerClick(null);
