@@ -91,16 +91,16 @@ public class BackPackPanel : BaseView
                     {
                         var productname = ExcelDataManager.Instance.mPropsDateSerialize.GetPropsDateData(productid);
                         GameObject GO = Instantiate(Product, Imagetransform);
+                        // Listed at once, so a rebuild before the sprite loads clears it too.
+                        btnList.Add(GO);
                         ResourceMgr.Instance.LoadSprite(productname.PropsIconResourceID, (sp) =>
                         {
+                            if (GO == null) return;
                             GO.transform.GetChild(0).GetComponent<Image>().sprite = sp;
                             GO.transform.GetChild(1).GetComponent<Text>().text =
                                 PlayerData.Instance.GetPropCount(productid).ToString();
                             GO.SetActive(true);
                             GO.transform.name = productid.ToString();
-                            // Entries join btnList only when their sprite loads, so a rebuild
-                            // before then leaves them behind.
-                            btnList.Add(GO);
                         });
                     }
                 }
@@ -133,7 +133,6 @@ public class BackPackPanel : BaseView
 
                         item.GetComponent<BackDressUpItem>().Init(DressUpDates[i]);
 
-                        // Outfits are added to btnList straight away, unlike props.
                         btnList.Add(item);
                     }
                 }

@@ -16,13 +16,16 @@ public class CheckLastLogIn : MonoBehaviour
         }
 
 
-        if (CheckLogIn() == 0)
+        int check = CheckLogIn();
+        if (check == 0)
         {
             FirstLogIn = false;
             Debug.Log("今日再次登录");
         }
         else
         {
+            //断签则从第1天重新计算
+            if (check == -1) PlayerPrefs.SetInt("LogInNum", 0);
             ConsecutiveDaysAddOne();
             FirstLogIn = true;
             Debug.Log("今天首次登录");

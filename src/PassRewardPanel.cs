@@ -166,6 +166,7 @@ public class PassRewardPanel : BaseView
             {
                 Debug.Log(Leveldata[Level].RewardsPropsID[i]);
                 ID = Leveldata[Level].RewardsID[i];
+                PlayerData.Instance.AddProp(ID, Leveldata[Level].RewardsPropsNum[i]);
 
                 ResourceMgr.Instance.LoadSprite(Leveldata[Level].RewardsPropsID[i], (Sprite sp) =>
                 {
@@ -181,7 +182,6 @@ public class PassRewardPanel : BaseView
                 Prop_Num.text = Leveldata[Level].RewardsPropsNum[i].ToString();
                 props = Leveldata[Level].RewardsPropsNum[i];
             }
-            PlayerData.Instance.AddProp(ID, props);
             Debug.Log("道具奖励" + ID);
             Debug.Log("道具奖励"+props);
 

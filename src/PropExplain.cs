@@ -19,6 +19,8 @@ public class PropExplain : BaseView
 
     public GameObject Product;
 
+    private bool bListBuilt;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -42,10 +44,11 @@ public class PropExplain : BaseView
 
         Props = ExcelDataManager.Instance.mPropsDateSerialize.DicPropsDates;
         Debug.Log("< 0");
-        // The list is built once: while the second column already has children, reopening the
-        // panel adds nothing, so the rows are not duplicated.
-        if (Imagetransform2.childCount == 0)
+        // The list is built once, at the first opening: reopening the panel adds nothing, even
+        // before the icons have loaded, so the rows are not duplicated.
+        if (!bListBuilt)
         {
+            bListBuilt = true;
             Debug.Log("< 0");
             // Assumes the props table keys run 1..Count with no gaps; a missing key throws
             // KeyNotFoundException.

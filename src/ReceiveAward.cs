@@ -41,8 +41,8 @@ public class ReceiveAward : MonoBehaviour
     {
 
         #region 按键S
-        // Pressing S registers the day listeners and unlocks today's button; each press adds one
-        // more listener per button.
+        // Pressing S registers the day listeners, replacing those of an earlier press, and unlocks
+        // today's button.
         if (Input.GetKeyDown(KeyCode.S))
         {
            
@@ -133,6 +133,7 @@ public class ReceiveAward : MonoBehaviour
 
             // Every button runs the same handler, which reads the day from LogInNum and not from
             // the button's index.
+            Btn_SevenDays[i].onClick.RemoveAllListeners();
             Btn_SevenDays[i].onClick.AddListener(() =>
             {
                 Debug.Log(Btn_SevenDays.Length);
@@ -198,6 +199,8 @@ public class ReceiveAward : MonoBehaviour
         Debug.Log("DayObclick");
         int Day = PlayerPrefs.GetInt("LogInNum");
         Debug.Log("Day:" + Day);
+        // DayBtn01 already at today's day: today's reward has been claimed.
+        if (PlayerPrefs.GetInt("DayBtn01") == Day) return;
 
         switch (Day)
         {

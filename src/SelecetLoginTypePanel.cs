@@ -148,6 +148,7 @@ public class SelecetLoginTypePanel : MonoBehaviour
         // to 0. It still loops at 0, so after one more second the count reaches -1 and the default
         // label and button come back, about 61 seconds after the click.
         codeCountDown = 60;
+        StopCoroutine("RefreshNextCodeTime");
         StartCoroutine("RefreshNextCodeTime");
     }
     

@@ -301,8 +301,7 @@ public class SevenDaysToSignIn : BaseView
     }
     IEnumerator Move(float waitTime)
     {
-        // The popup always hides after 2.5 seconds; the waitTime argument is ignored.
-        yield return new WaitForSeconds(2.5f);
+        yield return new WaitForSeconds(waitTime);
         ShowProp.gameObject.SetActive(false);
     }
 }

@@ -356,6 +356,12 @@ public class LevelTests : GameTest
             Assert.Equal(prop != 0, Find("DaoJu") != null);
             if (prop != 0) Assert.Equal((props + count, count.ToString()), (PlayerData.Instance.GetPropCount(prop), TextOf("Prop_Num")));
         }
+        // A level listing two prop rewards gives both.
+        var row = ExcelDataManager.Instance.mLevelDataSerialize.DicLevelDatas[4];
+        (row.RewardsPropsID, row.RewardsID, row.RewardsPropsNum) = (new List<int> { 1, 2 }, new List<int> { 1, 2 }, new List<int> { 1, 2 });
+        int erasers = PlayerData.Instance.GetPropCount(1), ladders = PlayerData.Instance.GetPropCount(2);
+        Pass(4, 0);
+        Assert.Equal((erasers + 1, ladders + 2), (PlayerData.Instance.GetPropCount(1), PlayerData.Instance.GetPropCount(2)));
         // A level with a fixed award pays it, with all three stars.
         int before = PlayerData.Instance.Money;
         var award = Pass(6, 0);

@@ -337,11 +337,11 @@ public class LoginTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("LogInNum"));
         Assert.Equal(1, PlayerPrefs.GetInt("DayBtn01"));
 
-        foreach (var days in new[] { 1, 5 })                     // yesterday, or a gap of days
+        foreach (var (days, count) in new[] { (1, 4), (5, 1) })  // yesterday adds a day; a gap starts again at day 1
         {
             LaunchAfter(days);
             Assert.True(CheckLastLogIn.Instance.FirstLogIn);
-            Assert.Equal(4, PlayerPrefs.GetInt("LogInNum"));
+            Assert.Equal(count, PlayerPrefs.GetInt("LogInNum"));
             Assert.Equal(0, PlayerPrefs.GetInt("DayBtn01"));
             Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), PlayerPrefs.GetString("LastLogIn"));
         }

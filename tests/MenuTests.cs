@@ -156,7 +156,7 @@ public class MenuTests : GameTest
         Assert.False(Enabled("Btn_LingQu"));
         Assert.Equal(1, PlayerPrefs.GetInt("DayBtn01"));
         Assert.True(Shown("ShowProp"));
-        PlayerLoop.Wait(2.5f);
+        PlayerLoop.Wait(6f);
         Assert.False(Shown("ShowProp"));
 
         Click("Imagetransform/2/2");     // an eraser: its detail popup
@@ -225,6 +225,7 @@ public class MenuTests : GameTest
 
         award.Btn_SevenDays[0].OnPointerClick(null);
         award.Btn_SevenDays[2].OnPointerClick(null);
+        award.Btn_SevenDays[2].OnPointerClick(null);     // claimed: a second click gives nothing
         PlayerLoop.Step();
         Assert.Equal(100, PlayerData.Instance.Money);
         Assert.Equal(3, PlayerPrefs.GetInt("DayBtn01"));
