@@ -27,11 +27,12 @@ public class DownloadScene : MonoBehaviour
         Debug.Log("game start");
 
         AsyncOperationHandle cacheOperation = Addressables.DownloadDependenciesAsync("remote", false);
-        var sizeHandle = Addressables.DownloadDependenciesAsync("remote", false);
+        var sizeHandle = Addressables.GetDownloadSizeAsync("remote");
 
         sizeHandle.Completed += (o) =>
         {
             Debug.Log("size:" + o.Result);
+            Addressables.Release(o);
         };
 
         while (!cacheOperation.IsDone)
@@ -45,6 +46,7 @@ public class DownloadScene : MonoBehaviour
 
         if (cacheOperation.Status == AsyncOperationStatus.Succeeded)
         {
+            Addressables.Release(cacheOperation);
             Debug.Log("game load success");
             mText.text = "下载完成,正在加载场景！";
             DownloadVideos();
@@ -54,6 +56,7 @@ public class DownloadScene : MonoBehaviour
         else
         {
             Debug.LogError("load error 加载失败 不能进入场景！！重新进行加载");
+            Addressables.Release(cacheOperation);
             StartCoroutine(Start());
         }
     }
@@ -72,9 +75,10 @@ public class DownloadScene : MonoBehaviour
         sizeHandle.Completed += (o) =>
         {
             Debug.Log(" Videos:size:" + o.Result);
+            Addressables.Release(o);
         };
 
-        var d = Addressables.DownloadDependenciesAsync("Videos", false);
+        var d = Addressables.DownloadDependenciesAsync("Videos", true);
         d.Completed += (o) =>
         {
             Caching.compressionEnabled = true;

@@ -126,7 +126,7 @@ public class ExcelDataManager
     /// <summary>
     /// Runs once per loaded table. Because the tables arrive in any order, each call rechecks every
     /// table and returns at the first one still null. For example, a call made while one of the
-    /// eleven checked tables is missing returns at that table.
+    /// twelve tables is missing returns at that table.
     /// </summary>
     private void InitComplete()
     {
@@ -151,6 +151,8 @@ public class ExcelDataManager
         if (mAudioDataSerialize == null)
             return;
         if (mDressUpDateSerialize == null)
+            return;
+        if (mResourcePathSerialize == null)
             return;
         BInit = true;
         // AudioManager.Init reads mAudioDataSerialize, so it has to follow the checks.

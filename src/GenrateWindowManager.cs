@@ -379,6 +379,7 @@ public class GenrateWindowManager : MonoBehaviour
         curHeight = -7.5f;
         curGenrateLayer = 1;
         curStart = 3;
+        EndLevelAction = null;
         for (var i = 0; i < ListQuestion.Count; i++)
         {
             Destroy(ListQuestion[i]);

@@ -27,6 +27,8 @@ public class RainEffect : MonoBehaviour
         SetAlpha(flag ? 1 : 0);
         if (flag)
         {
+            // A turn-off still waiting to deactivate must not hide the effect turned on again.
+            StopAllCoroutines();
             gameObject.SetActive(flag);
             return;
         }

@@ -44,12 +44,15 @@ public class RainbowBg : MonoBehaviour
 
     public void Show()
     {
-        // The fade in takes 0.2 seconds, faster than the 0.5-second fade out in Close.
+        // The fade in takes 0.2 seconds, faster than the 0.5-second fade out in Close; each fade
+        // replaces one still running.
+        SpriteRenderer.DOKill();
         SpriteRenderer.DOFade(1, 0.2f);
     }
 
     public void Close()
     {
+        SpriteRenderer.DOKill();
         SpriteRenderer.DOFade(0, 0.5f);
     }
 }

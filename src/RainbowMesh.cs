@@ -148,8 +148,8 @@ public class RainbowMesh : MonoBehaviour
             normals[vertIndex] = forward;
             normals[vertIndex + 1] = forward;
 
-            // The last point has no next pair, so it adds no triangles.
-            if (i < path.NumPoints - 1)
+            // The last revealed point has no revealed pair after it, so it adds no triangles.
+            if (i < pointsEnd - 1)
             {
                 for (int j = 0; j < triangleMap.Length; j++)
                 {

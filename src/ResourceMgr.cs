@@ -106,6 +106,7 @@ public class ResourceMgr : MonoBehaviour
             // callback still runs with null and nothing is cached.
             if (data.Status !=AsyncOperationStatus.Succeeded)
             {
+                Addressables.Release(data);
                 prefab = Resources.Load<T>(path2);
 
                 if (prefab == null)

@@ -206,18 +206,23 @@ public class UIMgr : MonoBehaviour
     private UIData curUIData;
 
     /// <summary>
-    /// Loading may complete later; the callback reads curUIData then, so another OpenUI in between
-    /// changes which layer is used.
+    /// Loading may complete later; the callback takes the layer from this view's own UI data, and a
+    /// view created meanwhile by an earlier call is shown rather than created twice.
     /// </summary>
     private void CreateUI(UIType uiType, OpenUIMsgType msg, object param,
         Action enterAction)
     {
         ResourceMgr.Instance.Load<UnityEngine.Object>(UIPath + uiType.ToString(), o =>
         {
+            if (UIDic.ContainsKey(uiType))
+            {
+                OpenUIBase(uiType, msg, param, enterAction);
+                return;
+            }
             GameObject uiGO = Instantiate(o) as GameObject;
             // UILevel 1 to 3 maps to UiLevelTransforms index 0 to 2, so the list must hold one
             // transform per level.
-            uiGO.transform.parent = UiLevelTransforms[curUIData.UILevel - 1];
+            uiGO.transform.parent = UiLevelTransforms[UiDatas[(int)uiType].UILevel - 1];
             uiGO.transform.localPosition = Vector3.zero;
             uiGO.transform.localScale = Vector3.one;
             // Zero offsets stretch the view to fill its layer parent.

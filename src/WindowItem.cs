@@ -84,13 +84,11 @@ public class WindowItem : MonoBehaviour
         mAnimator.SetTrigger("Jump");
 
         var id = 0;
-        // With int bounds, Random.Range excludes the maximum, so this picks 256, 257 or 258.
-        id = 256 + UnityEngine.Random.Range(0, 3);
-        AudioManager.Instance.PlayAudio(id);
 
         switch (WindowType)
         {
             case WindowType.Normal:
+                // With int bounds, Random.Range excludes the maximum, so this picks 256, 257 or 258.
                 id = 256 + UnityEngine.Random.Range(0, 3);
                 AudioManager.Instance.PlayAudio(id);
                 break;

@@ -159,6 +159,7 @@ public class LevelTests : GameTest
         Animator.Play("jump");
         Anim.StartJupm();
         Assert.True(Body.velocity.y > 0);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name.Contains("jump"));
         PlayerLoop.Step();
         Assert.Equal(Body.velocity.y, Animator.GetFloat("VelocityY"));
         PlayerLoop.Wait(1.5f);
@@ -281,6 +282,9 @@ public class LevelTests : GameTest
             Anim.StartJupm();
             var start = CharacterController2D.Instance.transform.position;
             var rainbow = UnityEngine.Object.FindObjectsOfType<RainbowMesh>().Last();
+            PlayerLoop.Step(5);              // half drawn: no triangle reaches the unrevealed vertices at the origin
+            var half = rainbow.GetComponent<MeshFilter>().sharedMesh;
+            Assert.DoesNotContain(half.GetTriangles(0), i => half.vertices[i] == Vector3.zero);
             PlayerLoop.Wait(1.2f);
             var v = rainbow.GetComponent<MeshFilter>().sharedMesh.vertices;
             var end = (v[^1] + v[^2]) / 2;
@@ -328,6 +332,13 @@ public class LevelTests : GameTest
         Assert.True(PlayerData.Instance.GetUseMagicWound(2));
         Land(Layers[Layers.Count].mPlatform);
         Assert.False(PlayerData.Instance.GetUseMagicWound(2));
+        // Rain turned off and on again within its two-second fade stays on.
+        gm.SetRain(true);
+        gm.SetRain(false);
+        PlayerLoop.Wait(1);
+        gm.SetRain(true);
+        PlayerLoop.Wait(1.5f);
+        Assert.True(rain.activeSelf);
     }
 
     /// <summary>Opens the pass reward as the end platform does, the last one closed as its buttons do.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Addressables package (UnityEngine.AddressableAssets, ResourceManagement): assets
 // load through the Resources stand-in at once; scene loads complete and add nothing (scenes are not
-// written); downloads and download sizes complete over a few frames with a rising PercentComplete.
+// written); downloads and download sizes complete over a few frames with a rising PercentComplete;
+// Release frees nothing.
 using System;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
@@ -27,6 +28,9 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<long> GetDownloadSizeAsync(object key) =>
             new AsyncOperationHandle<long>(new Operation(0L, true, 0).Run(2));
+
+        /// <summary>Lets go of a handle; the stand-in keeps nothing alive for one, so nothing is freed.</summary>
+        public static void Release(AsyncOperationHandle handle) { }
     }
 }
 
