@@ -108,14 +108,14 @@ public class GameViewUI : BaseView
 
     private void OnClickBtnSetup()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.PausePanel);
 
     }
 
     private void OnClickBtnAddMoney()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.GoldShopPanel);
     }
 }

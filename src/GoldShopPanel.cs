@@ -44,7 +44,7 @@ public class GoldShopPanel : BaseView
 
     void CloseUI()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         this.gameObject.SetActive(false);
     }
     public override void ShowUI(OpenUIMsgType msg, object param, System.Action enterAction)

@@ -28,7 +28,7 @@ public class GoldShopProduct : MonoBehaviour
 
     private void Close()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         ShowGetProp.SetActive(false);
         Debug.Log("关闭");
     }
@@ -53,7 +53,7 @@ public class GoldShopProduct : MonoBehaviour
 
     public void Buy()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         GiftBag = ExcelDataManager.Instance.mPayDareSerialize.DicPayDares;
         GID = int.Parse(BuyBtn.name);
         Debug.Log("购买按钮 GiftBag[GID].HuaWeiID:" + GiftBag[GID].HuaWeiID);

@@ -35,7 +35,7 @@ public class LevelItem : MonoBehaviour
 
     private void OnClick()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         if (bLock)
         {
             Debug.LogError("还没有解锁levelID：" + mLeveData.Id);

@@ -170,23 +170,23 @@ public class LevelPanel : MonoBehaviour
 
     private void OnClickResetLevelBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         PlayerData.Instance.ResetLevel();
     }
 
     private void OnClickAddLevelBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         PlayerData.Instance.AddLevel();
     }
     private void OnClickTitle(int id)
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         ListGO[id].Show();
     }
     private void OnClickBack()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         gameObject.SetActive(false);
     }
 }

@@ -138,7 +138,7 @@ public class LoginView : BaseView
     /// </summary>
     private void CloseFirstLogInAgreement()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         FirstLogInAgreement.gameObject.SetActive(false);
         PlayerPrefs.SetInt("Toggle_agreement", 1);
     }
@@ -166,7 +166,7 @@ public class LoginView : BaseView
     /// </summary>
     private void OnClockHuaweiLoginBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // Same agreement gate as every sign-in entry point. Without it, a toast shows and nothing
         // else happens.
         if (!ConfigToggle.isOn)
@@ -210,7 +210,7 @@ public class LoginView : BaseView
     }
     private void OnClickLogoutBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Logout();
     }
 
@@ -220,7 +220,7 @@ public class LoginView : BaseView
     /// </summary>
     private void OnClickStartBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Debug.Log("点击登录按钮");
 
         if (!ConfigToggle.isOn)
@@ -265,7 +265,7 @@ public class LoginView : BaseView
 
     private void OnClickAgreementBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ public class LoginView : BaseView
 
     private void OnClickVisitLoginBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         if (!ConfigToggle.isOn)
         {
             UIMgr.Instance.ShowToast("请阅读并勾选同意下方的用户协议与隐私政策", 2f);
@@ -297,7 +297,7 @@ public class LoginView : BaseView
 
     private void OnClickLoginBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         if (!ConfigToggle.isOn)
         {
             UIMgr.Instance.ShowToast("请阅读并勾选同意下方的用户协议与隐私政策", 2f);
@@ -399,7 +399,7 @@ public class LoginView : BaseView
     public void User()
     {
         Debug.Log("User协议");
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // Shows the user terms and hides the privacy terms, so only one document overlay is
         // visible at a time. Privacy does the mirror image.
         User_image.gameObject.SetActive(true) ;//用户协议
@@ -408,21 +408,21 @@ public class LoginView : BaseView
     //关闭用户协议
     public void User_X()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         User_image.gameObject.SetActive(false);//用户协议
     }
     //隐私协议
     public void Privacy()
     {
         Debug.Log("Privacy协议");
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Privacy_image.gameObject.SetActive(true);//隐私政策
         User_image.gameObject.SetActive(false);//用户协议
     }
     //关闭隐私协议
     public void Privacy_X()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Privacy_image.gameObject.SetActive(false);//隐私政策
     }
 

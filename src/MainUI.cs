@@ -140,7 +140,7 @@ public class MainUI : BaseView
 
     private void OnClickBtnAddMoney()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.GoldShopPanel);
     }
 
@@ -149,7 +149,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnStart()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Debug.Log("进入游戏");
         // A locked current level returns before the curtain or any load starts.
         if (GenrateWindowManager.IsLockLevel(PlayerData.Instance.CurLevelID)) return;
@@ -181,7 +181,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnShopping()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.ShopPanel);
     }
 
@@ -190,7 +190,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnSignin()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.SignInPanel);
     }
 
@@ -199,7 +199,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnSetUp()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.SetPanel);
     }
 
@@ -208,7 +208,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnMap()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.ChapterUI); //打开地图UI
     }
 
@@ -217,7 +217,7 @@ public class MainUI : BaseView
     /// </summary>
     private void OnClickBtnKnapsack()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.BackPackPanel);
     }
 }

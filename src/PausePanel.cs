@@ -40,7 +40,7 @@ public class PausePanel : BaseView
     //点击重置按钮
     private void OnClickResetBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Debug.Log("点击重置按钮");
         GenrateWindowManager.Instance.ResetCurLevel();
         CloseUI();
@@ -53,14 +53,14 @@ public class PausePanel : BaseView
         // clicks are requested here.
         CloseUI();
         Debug.Log("点击退出按钮");
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         CutTo.instance.BackMainScene();
     }
 
     //关闭UI
     private void CloseUI()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         //隐藏UI
         this.gameObject.SetActive(false);
     }
@@ -124,7 +124,7 @@ public class PausePanel : BaseView
         }
         // The click sound plays after the volume change, so turning sound back on is audible on
         // this same click.
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
     }
 
     public void YinXiaoBtnClick()
@@ -143,7 +143,7 @@ public class PausePanel : BaseView
             AudioManager.Instance.AudioSources[1].volume = 0;
             PlayerPrefs.SetInt("AudioYinXiao", 1);
         }
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
     }
 
 

@@ -25,7 +25,7 @@ public class PropItem : MonoBehaviour
 
     private void OnClickUserBtn()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         if (Count == 0)
         {
             Debug.Log("打开购买道具窗口");

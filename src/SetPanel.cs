@@ -81,7 +81,7 @@ public class SetPanel : BaseView
     }
     private void CloseUI()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         gameObject.SetActive(false);
 
     }
@@ -132,14 +132,14 @@ public class SetPanel : BaseView
    /// </summary>
     public void changeName()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         InPut_Name.GetComponent<InputField>().text = "";
         Image_changeName.gameObject.SetActive(true);       
     }
 
     public void changeName_QuXiao()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         InPut_Name.GetComponent<InputField>().text = "";
         Image_changeName.gameObject.SetActive(false);
     }
@@ -148,7 +148,7 @@ public class SetPanel : BaseView
     /// </summary>
     public void InputName()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // An empty name is ignored; either way the dialog closes.
         if (InPut_Name.GetComponent<InputField>().text == "")
         {
@@ -213,7 +213,7 @@ public class SetPanel : BaseView
         }
         // The click sound plays after the change, so unmuting the sound effects takes effect
         // before the click is heard.
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
     }
 
     public void YinXiaoBtnClick()
@@ -235,6 +235,6 @@ public class SetPanel : BaseView
 
             PlayerPrefs.SetInt("AudioYinXiao", 1);
         }
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
     }
 }

@@ -113,7 +113,7 @@ public class SevenDaysToSignIn : BaseView
     /// </summary>
     private void CloseUI()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         gameObject.SetActive(false);
     }
     /// <summary>
@@ -246,7 +246,7 @@ public class SevenDaysToSignIn : BaseView
     /// </summary>
     public void Signin()
     {
-        AudioManager.Instance.PlayAudio(255);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         Debug.Log("DayObclick");
 
         int day = PlayerPrefs.GetInt("LogInNum");
