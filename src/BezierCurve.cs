@@ -254,9 +254,7 @@ public class BezierCurve
         //设置最后一个切线的旋转轴（是否可通过一些计算得出呢）
         Vector3 lastRotationAxis = -Vector3.forward;
         // Always takes the flat branch with b3d false.
-        List<Vector3> normalList = CalculateNormal(vertices, tangents, lastRotationAxis, false);
-
-        return normalList;
+        return CalculateNormal(vertices, tangents, lastRotationAxis, false);
     }
 
     private void CorrectNormal(List<Vector3> normalList, List<Vector3> tangentList)
@@ -311,8 +309,7 @@ public class BezierCurve
                     Vector3 R2 = R1 - c2 * 2 / c2_2 * Vector3.Dot(c2, R1);
 
                     //计算法线
-                    Vector3 temp = Vector3.Cross(R2, tangents[i]).normalized;
-                    vNormals[i] = temp;
+                    vNormals[i] = Vector3.Cross(R2, tangents[i]).normalized;
 
                     lastRotationAxis = R2;
                 }

@@ -60,8 +60,7 @@ public class ChapterManager
 
     public bool IsLockChapter(SectionData data)
     {
-        bool isLock = false;
-        isLock = data.BLock;
+        bool isLock = data.BLock;
         Debug.Log("IsLockChapter:" + isLock);
         if (isLock)
         {

@@ -68,7 +68,6 @@ public class GoldShopPanel : BaseView
                 int ID=GiftBag[i+1].Id;
                 if (GiftBag[i+1].IsShow)
                 {
-                    GO = null;
                     PriroNex.PayDare GoldShop = ExcelDataManager.Instance.mPayDareSerialize.GetPayDareData(ID);
 
                     Debug.Log("ID->"+ID);

@@ -211,7 +211,7 @@ public class IapManager : MonoBehaviour
 
     public class PurchaseState
     {
-        public const int INITIALIZED = -2147483648;
+        public const int INITIALIZED = int.MinValue;
         public const int PURCHASED = 0;
         public const int CANCELED = 1;
         public const int REFUNDED = 2;

@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.AddressableAssets;
 using UnityEngine.PlayerIdentity;
 using UnityEngine.PlayerIdentity.UI;

@@ -60,8 +60,7 @@ public class RainbowMesh : MonoBehaviour
     {
         // Builds a fixed 50-point curve; the mesh then reveals a growing share of it as scale
         // rises.
-        VertexPath path = new VertexPath(startPoint, endPoint, 50, interval);
-        this.path = path;
+        path = new VertexPath(startPoint, endPoint, 50, interval);
         bAnim = true;
         scale = 0;
     }

@@ -68,14 +68,11 @@ public class ResourceMgr : MonoBehaviour
     public void Load<T>(int resourceid, Action<T> action) where T : UnityEngine.Object
 
     {
-        var id = resourceid;
-
-
-        ResourcePath resourcePath = ExcelDataManager.Instance.mResourcePathSerialize.GetResourcePathData(id);
+        ResourcePath resourcePath = ExcelDataManager.Instance.mResourcePathSerialize.GetResourcePathData(resourceid);
 
         if (resourcePath == null)
         {
-            Debug.LogError("资源ID不存在：" + id);
+            Debug.LogError("资源ID不存在：" + resourceid);
             return;
         }
 
@@ -86,19 +83,18 @@ public class ResourceMgr : MonoBehaviour
     public void Load<T>(string path, Action<T> action) where T : UnityEngine.Object
     {
         T prefab = default(T);
-        string path2 = path;
 
         // A cache hit invokes the callback synchronously, before Load returns. The cast throws if
         // the path was cached under a different type.
-        if (ResourcePathDic.ContainsKey(path2))
+        if (ResourcePathDic.ContainsKey(path))
         {
-            prefab = (T) ResourcePathDic[path2];
+            prefab = (T) ResourcePathDic[path];
 
             action?.Invoke(prefab);
             return;
         }
 
-        var data = Addressables.LoadAssetAsync<T>(path2);
+        var data = Addressables.LoadAssetAsync<T>(path);
 
         data.Completed += (e) =>
         {
@@ -107,23 +103,23 @@ public class ResourceMgr : MonoBehaviour
             if (data.Status !=AsyncOperationStatus.Succeeded)
             {
                 Addressables.Release(data);
-                prefab = Resources.Load<T>(path2);
+                prefab = Resources.Load<T>(path);
 
                 if (prefab == null)
                 {
-                    Debug.LogError("路径出错请确认路径:" + path2);
+                    Debug.LogError("路径出错请确认路径:" + path);
                 }
             }
             else
             {
-                prefab = (T) data.Result;
+                prefab = data.Result;
             }
 
             // Two requests for an uncached path both start a load, and this check keeps the second
             // completion from adding a duplicate key.
-            if (null != prefab && !ResourcePathDic.ContainsKey(path2))
+            if (null != prefab && !ResourcePathDic.ContainsKey(path))
             {
-                ResourcePathDic.Add(path2, prefab);
+                ResourcePathDic.Add(path, prefab);
             }
 
             action?.Invoke(prefab);

@@ -102,7 +102,7 @@ public static class Util
         }
         for (int i = 0; i <= reslution; i++)
         {
-            float t = (float)i / (float)reslution;
+            float t = (float)i / reslution;
             var pos = (1 - t) * (1 - t) * poslist[0] + 2 * (1 - t) * t * poslist[1] + t * t * poslist[2];
             path.Add(pos);
         }

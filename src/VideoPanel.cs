@@ -21,8 +21,7 @@ public class VideoPanel : MonoBehaviour
             FinishVideo(null);
         });
 
-        int playindex = 0;
-            playindex = PlayerPrefs.GetInt(VideoPanelStr, 0);
+        int playindex = PlayerPrefs.GetInt(VideoPanelStr, 0);
         Debug.Log("VideoPanel:playindex:" + playindex);
         if (playindex!=0)
         {
