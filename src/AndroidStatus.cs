@@ -26,5 +26,5 @@ public class AndroidStatus : AndroidUtils.AndroidClass<HMSStatus_Data>
 
 public class HMSStatus_Data : AndroidUtils.IHmsBaseClass
 {
-    public string name { get { return "com.huawei.hms.support.api.clien.Status"; } }
+    public string name { get { return "com.huawei.hms.support.api.client.Status"; } }
 }
