@@ -215,7 +215,7 @@ public class GenrateWindowManager : MonoBehaviour
             Init(1);
         }
     }
-    public int CurStart => curStart;
+    public int CurStars => curStars;
     public void SetCurLayer(int layer)
     {
         curLayer = layer;
@@ -224,14 +224,14 @@ public class GenrateWindowManager : MonoBehaviour
     /// Levels that award gold never lose stars; otherwise stars drop by one per call and stop at
     /// zero.
     /// </summary>
-    public void SubtractStart()
+    public void SubtractStar()
     {
         if (curLevelData.AwardGold != 0)
         {
             return;
         }
-        if (curStart > 0)
-            curStart--;
+        if (curStars > 0)
+            curStars--;
     }
     public void Init()
     {
@@ -378,7 +378,7 @@ public class GenrateWindowManager : MonoBehaviour
         mCharacterConteController2D.SetLayer(1);
         curHeight = -7.5f;
         curGenrateLayer = 1;
-        curStart = 3;
+        curStars = 3;
         EndLevelAction = null;
         for (var i = 0; i < ListQuestion.Count; i++)
         {
@@ -405,7 +405,7 @@ public class GenrateWindowManager : MonoBehaviour
     int curLayer;
     private List<GameObject> ListQuestion = new List<GameObject>();
     private Dictionary<int, LayerData> layerDatasDic = new Dictionary<int, LayerData>();
-    int curStart = 3;
+    int curStars = 3;
 
     public static GenrateWindowManager Instance;
     public void SetRain(bool flag)
@@ -435,7 +435,7 @@ public class GenrateWindowManager : MonoBehaviour
         if (layerData.IsFirst)
         {
             layerData.IsFirst = false;
-            SubtractStart();
+            SubtractStar();
         }
     }
     /// <summary>

@@ -93,7 +93,7 @@ public class PassRewardPanel : BaseView
         if (param!=null&& param1!=null)
         {
             Level = param1.level;
-            Answer = param1.start;
+            Answer = param1.stars;
         }
         Debug.Log("基础金币关卡数" + Level);
         Debug.Log("基础金币奖励" + Leveldata[Level].AwardGold);
@@ -196,7 +196,7 @@ public class PassRewardPanel : BaseView
     /// </summary>
     public class RewardData
     {
-        public int start ;//星星的数量
+        public int stars;//星星的数量
         public int level ;
        
     }

@@ -35,7 +35,7 @@ public class Platform : MonoBehaviour
             GenrateWindowManager.Instance.EndLevel();
             UIMgr.Instance.OpenUI(UIType.PassReward, OpenUIMsgType.None, new PassRewardPanel.RewardData()
             {
-                start = GenrateWindowManager.Instance.CurStart,
+                stars = GenrateWindowManager.Instance.CurStars,
                 level= GenrateWindowManager.Instance.CurLevel
             });
         }

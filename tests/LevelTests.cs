@@ -142,12 +142,12 @@ public class LevelTests : GameTest
         var wrong = layers[2].windows.First(w => w.WindowQuestionType == WindowQuestionType.WrongAnswer);
         Land(wrong);
         Assert.True(Animator.GetBool("Shake"));
-        Assert.Equal(2, gm.CurStart);
+        Assert.Equal(2, gm.CurStars);
         Assert.False(Ground(wrong).enabled);
         PlayerLoop.Wait(1.1f);
         Assert.True(Ground(wrong).enabled);
         Land(wrong);
-        Assert.Equal(2, gm.CurStart);
+        Assert.Equal(2, gm.CurStars);
 
         // The right answer: the character grabs at the next idle, then jumps two layers up.
         Land(layers[2].windows.First(w => w.WindowQuestionType == WindowQuestionType.Answer));
@@ -345,7 +345,7 @@ public class LevelTests : GameTest
     static PassRewardPanel Pass(int level, int stars)
     {
         if (UIMgr.Instance.UIDic.TryGetValue(UIType.PassReward, out var last)) last.gameObject.SetActive(false);
-        UIMgr.Instance.OpenUI(UIType.PassReward, OpenUIMsgType.None, new PassRewardPanel.RewardData { level = level, start = stars });
+        UIMgr.Instance.OpenUI(UIType.PassReward, OpenUIMsgType.None, new PassRewardPanel.RewardData { level = level, stars = stars });
         PlayerLoop.Wait(2.1f);
         return Screen<PassRewardPanel>(UIType.PassReward);
     }
@@ -401,7 +401,7 @@ public class LevelTests : GameTest
         Assert.False(old);
         Assert.Equal("找出圆形", Layers[1].mPlatform.transform.parent.Find("yuyindi/Des").GetComponent<TextMesh>().text);
         Assert.True(gm.BEffect);
-        Assert.Equal(3, gm.CurStart);
+        Assert.Equal(3, gm.CurStars);
         Land(Layers[Layers.Count].mPlatform);
         Assert.Equal(3, PlayerData.Instance.CurLevelID);
         Click("ExitBtn");
@@ -457,12 +457,12 @@ public class LevelTests : GameTest
         var player = CharacterController2D.Instance.transform;
         var start = player.position;
         player.position += Vector3.up * 9;
-        manager.SubtractStart();
+        manager.SubtractStar();
         Click("ResetBtn");
         Assert.False(pause.gameObject.activeSelf);
         Assert.True(first == null);
         Assert.NotEmpty(tower);
-        Assert.Equal(3, manager.CurStart);
+        Assert.Equal(3, manager.CurStars);
         Assert.Equal(start, player.position);
 
         Click("BtnSetup");
