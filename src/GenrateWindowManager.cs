@@ -183,10 +183,10 @@ public class GenrateWindowManager : MonoBehaviour
                 ga.transform.position = Vector3.zero;
                 Destroy(ga,2);
             });
-            PlayerData.Instance.SetUseMagicWound(CurLevel);
+            PlayerData.Instance.SetUseMagicWand(CurLevel);
             EndLevelAction += () =>
             {
-                PlayerData.Instance.DeleteUseMagicWound(CurLevel);
+                PlayerData.Instance.DeleteUseMagicWand(CurLevel);
             };
             return true;
         }
@@ -298,12 +298,12 @@ public class GenrateWindowManager : MonoBehaviour
         bool flag = curLevelData.Effect == 1;
         if (flag)
         {
-            flag = !PlayerData.Instance.GetUseMagicWound(CurLevel);
+            flag = !PlayerData.Instance.GetUseMagicWand(CurLevel);
             if (!flag)
             {
                 EndLevelAction += () =>
                 {
-                    PlayerData.Instance.DeleteUseMagicWound(CurLevel);
+                    PlayerData.Instance.DeleteUseMagicWand(CurLevel);
                 };
             }
         }

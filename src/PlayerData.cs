@@ -147,14 +147,14 @@ public class PlayerData
         return count;
     }
 
-    public void SetUseMagicWound(int level)
+    public void SetUseMagicWand(int level)
     {
-        SaveManager.Instance.Put(PlayerDataStr.MagicWoundStr + level, "1");
+        SaveManager.Instance.Put(PlayerDataStr.MagicWandStr + level, "1");
     }
 
-    public bool GetUseMagicWound(int level)
+    public bool GetUseMagicWand(int level)
     {
-        if (!string.IsNullOrEmpty(SaveManager.Instance.Get(PlayerDataStr.MagicWoundStr + level)))
+        if (!string.IsNullOrEmpty(SaveManager.Instance.Get(PlayerDataStr.MagicWandStr + level)))
         {
             return true;
         }
@@ -162,9 +162,9 @@ public class PlayerData
         return false;
     }
 
-    public void DeleteUseMagicWound(int level)
+    public void DeleteUseMagicWand(int level)
     {
-        SaveManager.Instance.Delete(PlayerDataStr.MagicWoundStr + level);
+        SaveManager.Instance.Delete(PlayerDataStr.MagicWandStr + level);
     }
 
     public void SetLockID(int lockid)
@@ -347,7 +347,7 @@ public class PlayerDataStr
 
     public const string DressUpIDStr = "DressUpIDStr_"; //时装
 
-    public const string MagicWoundStr = "MagicWoundStr_"; //魔法伤口
+    public const string MagicWandStr = "MagicWoundStr_"; //魔法棒
 
     public const string LockIDStr = "LockIDStr_"; //LOCKID存在，则表示已购买
 

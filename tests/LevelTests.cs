@@ -329,9 +329,9 @@ public class LevelTests : GameTest
         Click("BtnSetup");
         Click("ResetBtn");
         Assert.False(gm.BEffect);
-        Assert.True(PlayerData.Instance.GetUseMagicWound(2));
+        Assert.True(PlayerData.Instance.GetUseMagicWand(2));
         Land(Layers[Layers.Count].mPlatform);
-        Assert.False(PlayerData.Instance.GetUseMagicWound(2));
+        Assert.False(PlayerData.Instance.GetUseMagicWand(2));
         // Rain turned off and on again within its two-second fade stays on.
         gm.SetRain(true);
         gm.SetRain(false);
