@@ -254,7 +254,7 @@ public class CharacterController2D : MonoBehaviour
 
     }
 
-    public bool UserAngleProps(int layer)
+    public bool UseAngleProps(int layer)
     {
         if (!BCanJump)
         {
@@ -263,7 +263,7 @@ public class CharacterController2D : MonoBehaviour
         mPlayerAnim.SetJump();
         StartJumpAction += () =>
         {
-            Vector3 TargetPos = GenrateWindowManager.Instance.UserAngleProps(layer);
+            Vector3 TargetPos = GenrateWindowManager.Instance.UseAngleProps(layer);
             float time = Fly2TargetPos(TargetPos);
             // Gravity is turned off so the straight flight reaches the target. It comes back on
             // with an upward nudge when the timer ends.

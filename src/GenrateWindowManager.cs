@@ -37,7 +37,7 @@ public class GenrateWindowManager : MonoBehaviour
     /// Returns true when the prop took effect. CurPropsDate is stored before the check so toasts
     /// shown by the handlers can read its Tips.
     /// </summary>
-    public bool UserProp(PropsDate propsDate)
+    public bool UseProp(PropsDate propsDate)
     {
         CurPropsDate = propsDate;
         if (!CanUseProps(propsDate.Id))
@@ -54,11 +54,11 @@ public class GenrateWindowManager : MonoBehaviour
             case 2:
                 return mCharacterConteController2D.UseRainbowProps(curLayer);
             case 3:
-                return UserMagicWand();
+                return UseMagicWand();
             case 4:
                 return mCharacterConteController2D.UseGiraffeProps(curLayer);
             case 5:
-                return mCharacterConteController2D.UserAngleProps(curLayer);
+                return mCharacterConteController2D.UseAngleProps(curLayer);
             case 6:
                 return RefreshQuestion();
             case 7:
@@ -101,7 +101,7 @@ public class GenrateWindowManager : MonoBehaviour
     /// Searches from six layers up downward and returns the highest layer that exists, or
     /// Vector3.zero when none of the next six exist.
     /// </summary>
-    public Vector3 UserAngleProps(int layer)
+    public Vector3 UseAngleProps(int layer)
     {
         for (int i = 6; i > 0; i--)
         {
@@ -170,7 +170,7 @@ public class GenrateWindowManager : MonoBehaviour
             return false;
         }
     }
-    public bool UserMagicWand()
+    public bool UseMagicWand()
     {
         // Only works on a level that has an effect and whose rain is still showing. Use is
         // recorded in PlayerData and the record is removed when the level ends.

@@ -34,7 +34,7 @@ public class PropItem : MonoBehaviour
         else
         {
             Debug.Log("使用道具curPropsDate.Id:" + curPropsDate.Id);
-            if (GenrateWindowManager.Instance.UserProp(curPropsDate))
+            if (GenrateWindowManager.Instance.UseProp(curPropsDate))
             {
                 PlayerData.Instance.AddProp(curPropsDate.Id, -1);
             }

@@ -129,7 +129,7 @@ public class WindowItem : MonoBehaviour
                         // is added to EnterIdelAction for the character to run later.
                         characterController2D.EnterIdelAction += () =>
                         {
-                            characterController2D.UserAngleProps(CurLayer);
+                            characterController2D.UseAngleProps(CurLayer);
                         };
                         break;
                     case WindowType.Rianbow:
