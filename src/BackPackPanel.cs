@@ -49,7 +49,7 @@ public class BackPackPanel : BaseView
     private void OnClickBtnProp()
     {
         if (curType == WindowType.Props)return;
-        BuyProps();
+        ShowProps();
     }
 
     void CloseUI()
@@ -62,11 +62,11 @@ public class BackPackPanel : BaseView
         base.ShowUI(msg, param, enterAction);
         Props = ExcelDataManager.Instance.mPropsDateSerialize.DicPropsDates;
         DressUpDates = ExcelDataManager.Instance.mDressUpDateSerialize.mDressUpDates;
-        BuyProps();
+        ShowProps();
     }
 
 
-    public void BuyProps()
+    public void ShowProps()
     {
         curType = WindowType.Props;
         // Nothing is rebuilt when Imagetransform has no children, so it needs at least the
@@ -89,11 +89,11 @@ public class BackPackPanel : BaseView
                     // Props with a zero count are skipped.
                     if (PlayerData.Instance.GetPropCount(productid) != 0)
                     {
-                        var productname = ExcelDataManager.Instance.mPropsDateSerialize.GetPropsDateData(productid);
+                        var propsDate = ExcelDataManager.Instance.mPropsDateSerialize.GetPropsDateData(productid);
                         GameObject GO = Instantiate(Product, Imagetransform);
                         // Listed at once, so a rebuild before the sprite loads clears it too.
                         btnList.Add(GO);
-                        ResourceMgr.Instance.LoadSprite(productname.PropsIconResourceID, (sp) =>
+                        ResourceMgr.Instance.LoadSprite(propsDate.PropsIconResourceID, (sp) =>
                         {
                             if (GO == null) return;
                             GO.transform.GetChild(0).GetComponent<Image>().sprite = sp;

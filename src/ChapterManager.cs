@@ -92,8 +92,8 @@ public class ChapterManager
             LevelData item = mLevelDataSerialize.mLevelDatas[i];
             if (!chapterIDDictionary.ContainsKey(item.ChapterID))
             {
-                SectionData mSectionData = mSectionDataSerialize.GetSectionDataData(item.ChapterID);
-                chapterIDDictionary.Add(mSectionData.Id, mSectionData);
+                SectionData sectionData = mSectionDataSerialize.GetSectionDataData(item.ChapterID);
+                chapterIDDictionary.Add(sectionData.Id, sectionData);
             }
             chapterIDDictionary[item.ChapterID].AddLevelData(item);
         }

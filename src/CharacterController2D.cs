@@ -169,14 +169,14 @@ public class CharacterController2D : MonoBehaviour
     public float GetJumpToTargetTime(Vector3 targetPos)
     {
         float x = targetPos.x - transform.position.x;
-        int a = 1;
+        int direction = 1;
         if (x < 0)
         {
-            a = -1;
+            direction = -1;
         }
         // t is the horizontal distance divided by XSpeed, never below time. With XSpeed 2, an x of
         // -6 gives 3 seconds.
-        float t = (x / XSpeed) * a;
+        float t = (x / XSpeed) * direction;
         if (t < time)
         {
             t = time;

@@ -78,8 +78,8 @@ public class DownloadScene : MonoBehaviour
             Addressables.Release(o);
         };
 
-        var d = Addressables.DownloadDependenciesAsync("Videos", true);
-        d.Completed += (o) =>
+        var videoDownload = Addressables.DownloadDependenciesAsync("Videos", true);
+        videoDownload.Completed += (o) =>
         {
             Caching.compressionEnabled = true;
             Debug.Log("Videos comoleted");

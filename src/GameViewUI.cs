@@ -95,12 +95,12 @@ public class GameViewUI : BaseView
     {
         if (ItemGrid.childCount == 1)
         {
-            List<PropsDate> mProps = ExcelDataManager.Instance.mPropsDateSerialize.mPropsDates;
-            for (int i = 0; i < mProps.Count; i++)
+            List<PropsDate> props = ExcelDataManager.Instance.mPropsDateSerialize.mPropsDates;
+            for (int i = 0; i < props.Count; i++)
             {
                 GameObject item = Instantiate(PrefabItem, ItemGrid);
                 item.SetActive(true);
-                item.GetComponent<PropItem>().Init(mProps[i]);
+                item.GetComponent<PropItem>().Init(props[i]);
                 Items.Add(item.GetComponent<PropItem>());
             }
         }

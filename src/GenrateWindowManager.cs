@@ -80,7 +80,7 @@ public class GenrateWindowManager : MonoBehaviour
     /// </summary>
     public List<Vector3> UseRainbowProps(int layer)
     {
-        List<Vector3> ts = new List<Vector3>();
+        List<Vector3> targets = new List<Vector3>();
         float xPos = mCharacterConteController2D.transform.position.x;
         for (int i = 0; i < 3; i++)
         {
@@ -88,14 +88,14 @@ public class GenrateWindowManager : MonoBehaviour
             {
                 Vector3 v = layerDatasDic[layer + i + 1].GetRandomTargetPos(xPos);
                 xPos = v.x;
-                ts.Add(v);
+                targets.Add(v);
             }
             else
             {
                 Debug.LogError("错我的层级：" + layer);
             }
         }
-        return ts;
+        return targets;
     }
     /// <summary>
     /// Searches from six layers up downward and returns the highest layer that exists, or
@@ -179,9 +179,9 @@ public class GenrateWindowManager : MonoBehaviour
             SetRain(false);
             ResourceMgr.Instance.Load<GameObject>("Prefabs/Effect/MagicWoundEffect",(obj)=> 
             {
-                GameObject ga = Instantiate(obj);
-                ga.transform.position = Vector3.zero;
-                Destroy(ga,2);
+                GameObject effect = Instantiate(obj);
+                effect.transform.position = Vector3.zero;
+                Destroy(effect,2);
             });
             PlayerData.Instance.SetUseMagicWand(CurLevel);
             EndLevelAction += () =>
@@ -295,11 +295,11 @@ public class GenrateWindowManager : MonoBehaviour
         CreateEndPlatform();
         // Rain shows only when Effect is 1 and the wand has not already been used on this level.
         // If it was used, the record is removed when the level ends.
-        bool flag = curLevelData.Effect == 1;
-        if (flag)
+        bool showRain = curLevelData.Effect == 1;
+        if (showRain)
         {
-            flag = !PlayerData.Instance.GetUseMagicWand(CurLevel);
-            if (!flag)
+            showRain = !PlayerData.Instance.GetUseMagicWand(CurLevel);
+            if (!showRain)
             {
                 EndLevelAction += () =>
                 {
@@ -307,7 +307,7 @@ public class GenrateWindowManager : MonoBehaviour
                 };
             }
         }
-        SetRain(flag);
+        SetRain(showRain);
     }
 
     public void NextLevel()

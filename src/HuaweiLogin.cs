@@ -58,9 +58,9 @@ public class HuaweiLogin
                 {
                     // Error handling
                     Debug.LogError("用户已存在");
-                    PlayerIdentityManager.Current.Login(s + "@qq.com", "YOUR_ACCOUNT_PASSWORD", (IPlayerIdentityCore temp) =>
+                    PlayerIdentityManager.Current.Login(s + "@qq.com", "YOUR_ACCOUNT_PASSWORD", (IPlayerIdentityCore result) =>
                     {
-                        if (temp.error == null)
+                        if (result.error == null)
                         {
                             Debug.LogError("登陆成功");
                             SetAutoHuaweisigin();
@@ -68,7 +68,7 @@ public class HuaweiLogin
                         }
                         else
                         {
-                            Debug.LogError("message:" + temp.error.message);
+                            Debug.LogError("message:" + result.error.message);
                         }
                     });
                     return;
@@ -130,16 +130,16 @@ public class HuaweiLogin
         Util.GetActivity().Call("signIn", new StringCallBack((string s) =>
         {
             Debug.LogError("sigin success:s:" + s);
-            PlayerIdentityManager.Current.Login(s + "@qq.com", "YOUR_ACCOUNT_PASSWORD", (IPlayerIdentityCore temp) =>
+            PlayerIdentityManager.Current.Login(s + "@qq.com", "YOUR_ACCOUNT_PASSWORD", (IPlayerIdentityCore result) =>
             {
-                if (temp.error == null)
+                if (result.error == null)
                 {
                     Debug.LogError("登陆成功");
                     BHuaweiLogin = true;
                 }
                 else
                 {
-                    Debug.LogError("message:" + temp.error.message);
+                    Debug.LogError("message:" + result.error.message);
                 }
             });
         }), new UnityCallBack(() =>

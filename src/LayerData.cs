@@ -95,29 +95,29 @@ public class LayerData
     /// </summary>
     public bool DeleteWrongAnswerWindow()
     {
-        WindowItem answerwindow = null;
-        bool noWindows = false;
+        WindowItem wrongWindow = null;
+        bool hasWrongWindow = false;
         for(int i=0;i<windows.Count;i++)
         {
             if (windows[i].BShow && windows[i].gameObject != answerWindow)
             {
-                noWindows = true;
+                hasWrongWindow = true;
                 break;
             }
         }
-        if (noWindows == false)
+        if (hasWrongWindow == false)
         {
             Debug.LogError("去除3个答案后：每题最多可去除3个错误答案");
             UIMgr.Instance.ShowToast(GenrateWindowManager.Instance.CurPropsDate.Tips[0],2);
             return false;
         }
-        while (answerwindow == null)
+        while (wrongWindow == null)
         {
             int random = UnityEngine.Random.Range(0, windows.Count);
             if (windows[random].gameObject != answerWindow && windows[random].BShow)
             {
-                answerwindow = windows[random];
-                answerwindow.SetNotShow();
+                wrongWindow = windows[random];
+                wrongWindow.SetNotShow();
             }
         }
         return true;

@@ -86,7 +86,7 @@ public class LoginView : BaseView
         mPlayerIdentityCore.onLogout.AddListener(OnLogout);
         mPlayerIdentityCore.onError.AddListener(OnError);
         LoginBtn.onClick.AddListener(OnClickLoginBtn);
-        HuaweiLoginBtn.onClick.AddListener(OnClockHuaweiLoginBtn);
+        HuaweiLoginBtn.onClick.AddListener(OnClickHuaweiLoginBtn);
         VisitLoginBtn.onClick.AddListener(OnClickVisitLoginBtn);
         ConfigToggle.onValueChanged.AddListener(OnValueChangeToggle);
         StartBtn.onClick.AddListener(OnClickStartBtn);
@@ -163,7 +163,7 @@ public class LoginView : BaseView
     /// <summary>
     /// 华为账号登录
     /// </summary>
-    private void OnClockHuaweiLoginBtn()
+    private void OnClickHuaweiLoginBtn()
     {
         AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // Same agreement gate as every sign-in entry point. Without it, a toast shows and nothing
@@ -270,9 +270,9 @@ public class LoginView : BaseView
     /// <summary>
     /// Mirrors the toggle into the "ChangeToggle" PlayerPrefs key as a float of 1 or 0.
     /// </summary>
-    private void OnValueChangeToggle(bool arg0)
+    private void OnValueChangeToggle(bool isOn)
     {
-        if (arg0)
+        if (isOn)
         {
             PlayerPrefs.SetFloat("ChangeToggle", 1);
         }

@@ -89,11 +89,11 @@ public class PassRewardPanel : BaseView
         Leveldata = ExcelDataManager.Instance.mLevelDataSerialize.DicLevelDatas;
 
 
-        RewardData param1 = param as RewardData;
-        if (param!=null&& param1!=null)
+        RewardData rewardData = param as RewardData;
+        if (param!=null&& rewardData!=null)
         {
-            Level = param1.level;
-            Answer = param1.stars;
+            Level = rewardData.level;
+            Answer = rewardData.stars;
         }
         Debug.Log("基础金币关卡数" + Level);
         Debug.Log("基础金币奖励" + Leveldata[Level].AwardGold);

@@ -177,14 +177,14 @@ public class PlayerData
     public bool GetBLockID(int lockid)
     {
         var str = SaveManager.Instance.Get(PlayerDataStr.LockIDStr + lockid);
-        bool flag = true;
+        bool isLock = true;
         if (!string.IsNullOrEmpty(str))
         {
             // An unparseable value makes TryParse give false, which reads as unlocked.
-            bool.TryParse(str, out flag);
+            bool.TryParse(str, out isLock);
         }
 
-        return flag;
+        return isLock;
     }
 
     public int GetDressUpID()
@@ -205,19 +205,19 @@ public class PlayerData
     public bool IsLockChapter(int chapterID)
     {
         string r = SaveManager.Instance.Get(PlayerDataStr.ChapterLock + chapterID);
-        bool flag = true;
+        bool isLock = true;
 
         // A chapter with no saved entry counts as locked.
         if (string.IsNullOrWhiteSpace(r))
         {
-            flag = true;
+            isLock = true;
         }
         else
         {
-            bool.TryParse(r, out flag);
+            bool.TryParse(r, out isLock);
         }
 
-        return flag;
+        return isLock;
     }
 
     //通过一关,增加当前关卡

@@ -37,22 +37,19 @@ public class PlayerPrefsManager
     }
 
 
-    /// <summary>
-    /// Despite its name, defaultValue is the value written.
-    /// </summary>
-    public static void SetInt(string str, int defaultValue = 0)
+    public static void SetInt(string str, int value = 0)
     {
-        PlayerPrefs.SetInt(str, defaultValue);
+        PlayerPrefs.SetInt(str, value);
     }
 
-    public static void SetString(string str, string defaultValue = "")
+    public static void SetString(string str, string value = "")
     {
-        PlayerPrefs.SetString(str, defaultValue);
+        PlayerPrefs.SetString(str, value);
     }
 
-    public static void SetFloat(string str, float defaultValue = 0)
+    public static void SetFloat(string str, float value = 0)
     {
-        PlayerPrefs.SetFloat(str, defaultValue);
+        PlayerPrefs.SetFloat(str, value);
     }
 
     public static void DeleteAll()

@@ -49,8 +49,8 @@ public class ProductBtn : MonoBehaviour
     {
         Debug.Log("qu");
         SUM_Text.text = NUM1.ToString();
-        PriroNex.PropsDate TemProDate = ExcelDataManager.Instance.mPropsDateSerialize.GetPropsDateData(TargetID);
-        ShuoMing_Text.text = TemProDate.PropsExplain;
+        PriroNex.PropsDate propsDate = ExcelDataManager.Instance.mPropsDateSerialize.GetPropsDateData(TargetID);
+        ShuoMing_Text.text = propsDate.PropsExplain;
     }
     //点击关闭按钮
     public void Close_Onclick()

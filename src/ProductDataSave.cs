@@ -73,13 +73,13 @@ public class ProductDataSave : MonoBehaviour
     /// <summary>
     /// 获取道具数量(枚举)
     /// </summary>
-    /// <param name="ProductName"></param>
+    /// <param name="ProductID"></param>
     /// <returns></returns>
-    public int GetProductInt(int ProductName)
+    public int GetProductInt(int ProductID)
     {
         // IDs 1 to 7 map to the item keys; any other ID returns whatever the field Num last held,
         // 0 before the first read.
-        switch (ProductName)
+        switch (ProductID)
         {
             case 1://橡皮
                 Num = PlayerPrefs.GetInt("XiangPiCa");
@@ -111,12 +111,12 @@ public class ProductDataSave : MonoBehaviour
     /// <summary>
     /// 添加道具数量(枚举)
     /// </summary>
-    /// <param name="ProductName"></param>
+    /// <param name="ProductID"></param>
     /// <param name="ProductNum"></param>
-    public void AddProductInt(int ProductName,int ProductNum)
+    public void AddProductInt(int ProductID,int ProductNum)
     {
         // IDs outside 1 to 7 store nothing.
-        switch (ProductName)
+        switch (ProductID)
         {
             case 1://橡皮
                 Debug.Log("存" + 1);

@@ -69,11 +69,11 @@ public class RainbowMesh : MonoBehaviour
     /// The end point takes the start's z so the arc lies flat in one z plane. The object is moved
     /// to the origin because the mesh vertices are world positions.
     /// </summary>
-    public void SetPos(Vector3 starPoint, Vector3 endPoint, float time)
+    public void SetPos(Vector3 startPoint, Vector3 endPoint, float time)
     {
-        this.startPoint = starPoint;
+        this.startPoint = startPoint;
         this.transform.position = Vector3.zero;
-        endPoint = new Vector3(endPoint.x, endPoint.y, starPoint.z);
+        endPoint = new Vector3(endPoint.x, endPoint.y, startPoint.z);
         this.endPoint = endPoint;
         // Per-tick growth of scale, so the arc is fully drawn after about time seconds. A time of
         // 0 makes speed infinite and the arc appears whole on the first tick.
@@ -219,9 +219,9 @@ public class VertexPath
         return localTangents[i];
     }
 
-    public Vector3 GetNormal(int p0)
+    public Vector3 GetNormal(int i)
     {
-        return localNormals[p0];
+        return localNormals[i];
     }
 
     public float GetTime(int i)
@@ -229,8 +229,8 @@ public class VertexPath
         return times[i];
     }
 
-    public Vector3 GetPoint(int p0)
+    public Vector3 GetPoint(int i)
     {
-        return localPoints[p0];
+        return localPoints[i];
     }
 }

@@ -54,7 +54,7 @@ public class SelecetLoginTypePanel : MonoBehaviour
 
 
     }
-    private void OnValueChangeVerificationCodeInputField(string arg0)
+    private void OnValueChangeVerificationCodeInputField(string value)
     {
         if (FormUtils.AreInputFieldsNotEmpty(VerificationCodeInputField.text))   
         {
@@ -70,7 +70,7 @@ public class SelecetLoginTypePanel : MonoBehaviour
         }
     }
 
-    private void OnValueChangeNumberInputField(string arg0)
+    private void OnValueChangeNumberInputField(string value)
     {
         // && binds tighter than ||. The button enables when the field is non-empty and no
         // countdown is running, or whenever "+86" plus the text is a valid number, even

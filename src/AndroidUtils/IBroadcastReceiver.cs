@@ -12,11 +12,11 @@ namespace AndroidUtils
         public IBroadcastReceiver() : base("com.unity.hms.location.IBroadcastReceiver")
         { }
 
-        public virtual void onReceive(Context arg0, Intent arg1)
+        public virtual void onReceive(Context context, Intent intent)
         { }
-        public void onReceive(AndroidJavaObject arg0, AndroidJavaObject arg1)
+        public void onReceive(AndroidJavaObject context, AndroidJavaObject intent)
         {
-            onReceive(HmsUtil.GetHmsBase<Context>(arg0), HmsUtil.GetHmsBase<Intent>(arg1));
+            onReceive(HmsUtil.GetHmsBase<Context>(context), HmsUtil.GetHmsBase<Intent>(intent));
         }
     }
 }
