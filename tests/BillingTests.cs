@@ -1,4 +1,4 @@
-// Jobs 12, 13, 14 and 20: the gold shop, in-app billing, the chapter map and the developer panels.
+// The gold shop, in-app billing, the chapter map and the developer panels.
 using System;
 using System.IO;
 using System.Linq;

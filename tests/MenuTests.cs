@@ -1,4 +1,4 @@
-// Jobs 8-11 and 15: the main menu, settings, daily sign-in, prop shop and backpack, with the rules
+// The main menu, settings, daily sign-in, prop shop and backpack, with the rules
 // they rest on (UIMgr's levels, PlayerData's defaults and saved counts, the sign-in days).
 using System;
 using System.Linq;
