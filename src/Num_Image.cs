@@ -18,7 +18,7 @@ public class Num_Image : MonoBehaviour
 
     public void BUY_Onclick()
     {
-        AudioManager.Instance.PlayAudio(AudioNameType.选择音);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         NUM = int.Parse(Btn_1.transform.GetChild(3).GetComponent<Text>().text);
         productbtn.NUM1= int.Parse(Btn_1.transform.GetChild(3).GetComponent<Text>().text);
         Debug.Log("chuan");

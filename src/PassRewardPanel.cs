@@ -48,7 +48,7 @@ public class PassRewardPanel : BaseView
     {
         CloseUI();
         Debug.Log("点击退出按钮");
-        AudioManager.Instance.PlayAudio(AudioNameType.选择音);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         CutTo.instance.BackMainScene();
     }
 
@@ -56,7 +56,7 @@ public class PassRewardPanel : BaseView
 
     private void OnClickBtnNextLevel()
     {
-        AudioManager.Instance.PlayAudio(AudioNameType.选择音);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         CloseUI();
 
         GenrateWindowManager.Instance.NextLevel();

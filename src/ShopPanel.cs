@@ -93,14 +93,14 @@ public class ShopPanel : BaseView
 
     private void CloseUI()
     {
-        AudioManager.Instance.PlayAudio((int)AudioEffEnum.CLOSE);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         this.gameObject.SetActive(false);
         BUY.SetActive(false);
     }
 
     private void PropsShuoMing()
     {
-        AudioManager.Instance.PlayAudio((int)AudioEffEnum.CLOSE);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         UIMgr.Instance.OpenUI(UIType.PropExplain, OpenUIMsgType.None, null, null);
     }
 

@@ -28,7 +28,7 @@ public class SigninBtnprop : MonoBehaviour
     }
     private void CloseExplain()
     {
-        AudioManager.Instance.PlayAudio((int)AudioEffEnum.CLOSE);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         this.PropExplain.gameObject.SetActive(false);
     }
 
@@ -36,7 +36,7 @@ public class SigninBtnprop : MonoBehaviour
     public void Explains()
     {
         Debug.Log("IDIDIDID" + PropID);
-        AudioManager.Instance.PlayAudio((int)AudioEffEnum.CLOSE);
+        AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // A name that is not an integer makes int.Parse throw FormatException, and an unknown id
         // makes the lookup return null.
         SignInDate signIn = ExcelDataManager.Instance.mSignInDateSerialize.GetSignInDateData(int.Parse(BtnPropq.name));
