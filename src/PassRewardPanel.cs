@@ -170,7 +170,7 @@ public class PassRewardPanel : BaseView
 
                 ResourceMgr.Instance.LoadSprite(Leveldata[Level].RewardsPropsID[i], (Sprite sp) =>
                 {
-                    prop_Image.GetComponent<Image>().sprite = sp;
+                    prop_Image.sprite = sp;
                 });
 
 

@@ -140,7 +140,7 @@ public class ReceiveAward : MonoBehaviour
                 DayObclick();
             });
             // All buttons are locked first so GameDay can unlock only the one for today.
-            Btn_SevenDays[i].GetComponent<Button>().interactable = false;
+            Btn_SevenDays[i].interactable = false;
 
         }
 
@@ -160,24 +160,24 @@ public class ReceiveAward : MonoBehaviour
             case 1:
                 Debug.Log("1");
                 Debug.Log("1" + Btn_SevenDays.Length);
-                Btn_SevenDays[0].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[0].interactable = true;
 
                 break;
             case 2:
                 Debug.Log("2");
-                Btn_SevenDays[1].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[1].interactable = true;
                 break;
             case 3:
                 Debug.Log("3");
-                Btn_SevenDays[2].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[2].interactable = true;
                 break;
             case 4:
                 Debug.Log("4");
-                Btn_SevenDays[3].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[3].interactable = true;
                 break;
             case 5:
                 Debug.Log("5");
-                Btn_SevenDays[4].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[4].interactable = true;
                 break;
             case 6:
                 Debug.Log("6");
@@ -186,7 +186,7 @@ public class ReceiveAward : MonoBehaviour
                 break;
             case 7:
                 Debug.Log("7");
-                Btn_SevenDays[6].GetComponent<Button>().interactable = true;
+                Btn_SevenDays[6].interactable = true;
                 break;
         }
     }

@@ -133,14 +133,14 @@ public class SetPanel : BaseView
     public void changeName()
     {
         AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
-        InPut_Name.GetComponent<InputField>().text = "";
+        InPut_Name.text = "";
         Image_changeName.gameObject.SetActive(true);       
     }
 
     public void changeName_QuXiao()
     {
         AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
-        InPut_Name.GetComponent<InputField>().text = "";
+        InPut_Name.text = "";
         Image_changeName.gameObject.SetActive(false);
     }
     /// <summary>
@@ -150,16 +150,16 @@ public class SetPanel : BaseView
     {
         AudioManager.Instance.PlayAudio(SoundIndex.System_Click);
         // An empty name is ignored; either way the dialog closes.
-        if (InPut_Name.GetComponent<InputField>().text == "")
+        if (InPut_Name.text == "")
         {
             Debug.Log("kong");
         }
         else
         {
-            PlayerData.Instance.SaveName(InPut_Name.GetComponent<InputField>().text);
+            PlayerData.Instance.SaveName(InPut_Name.text);
             Debug.Log(PlayerData.Instance.Name);
-            Name.GetComponent<Text>().text = InPut_Name.GetComponent<InputField>().text;
-            Debug.Log(InPut_Name.GetComponent<InputField>().text);
+            Name.text = InPut_Name.text;
+            Debug.Log(InPut_Name.text);
             // Init runs after SaveName, so it picks up the new name.
             PlayerData.Instance.Init();
             Image_changeName.gameObject.SetActive(false);
