@@ -59,8 +59,8 @@ public class IapManager : MonoBehaviour
     {
         if (activity == null)
         {
-            var jc = new AndroidJavaClass("com.hms.hms_analytic_activity.HmsAnalyticActivity");
-            activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            var activityClass = new AndroidJavaClass("com.hms.hms_analytic_activity.HmsAnalyticActivity");
+            activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity");
         }
         return activity;
     }
@@ -74,7 +74,7 @@ public class IapManager : MonoBehaviour
             var inAppPurchaseData = ownedPurchasesResult.getInAppPurchaseDataList()[i];
             var orderData = JsonUtility.FromJson<InAppPurchaseData>(inAppPurchaseData);
             Debug.LogError("InAppSignature:" + inAppPurchaseData);
-            if (orderData.purchaseState == (int)PurchaseState.PURCHASED)
+            if (orderData.purchaseState == PurchaseState.PURCHASED)
             {
                 Debug.LogError("这条购买成功的记录");
                 ConsumeOwnedPurchase(inAppPurchaseData);

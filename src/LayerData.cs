@@ -71,10 +71,10 @@ public class LayerData
         }
         ResourceMgr.Instance.Load<GameObject>("Prefabs/Effect/Image_zhuan1", (go) =>
         {
-            GameObject ga = GameObject.Instantiate(go, answerWindow.transform);
-            ga.transform.localPosition = new Vector3(0, 0.9f, 0);
-            ga.transform.localScale = Vector3.one * 0.5f;
-            ga.transform.DORotate(new Vector3(0, 0, -180), 2).SetLoops(-1).SetEase(Ease.Linear);
+            GameObject effect = GameObject.Instantiate(go, answerWindow.transform);
+            effect.transform.localPosition = new Vector3(0, 0.9f, 0);
+            effect.transform.localScale = Vector3.one * 0.5f;
+            effect.transform.DORotate(new Vector3(0, 0, -180), 2).SetLoops(-1).SetEase(Ease.Linear);
         });
         showRightAnswerTween = answerWindow.transform.Find("SpritePrefab(Clone)").DOScale(1.4f, 1);
         showRightAnswerTween.SetLoops(-1,LoopType.Yoyo);

@@ -107,8 +107,8 @@ public class PassRewardPanel : BaseView
            
             Gold_Num = Leveldata[Level].BasicGold + Leveldata[Level].BasicNum * Leveldata[Level].Difficult * ((double)Answer / Leveldata[Level].QuestionNum);
 
-            double pm = Math.Floor(Gold_Num);
-            Gold_NumText.text = pm.ToString();
+            double floorGold = Math.Floor(Gold_Num);
+            Gold_NumText.text = floorGold.ToString();
             PlayerData.Instance.AddMoney((int)Gold_Num);
             Debug.Log("xxNume" + Answer);
             switch (Answer)
